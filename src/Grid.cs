@@ -1,0 +1,1371 @@
+using System;
+
+using UnityEngine;
+
+public partial class GridClass : MonoBehaviour
+{
+    // Make sure all visible cubes have the correct number highlighted
+    public virtual void SetAutoFill ()
+    {
+        int  i = 0;
+        int  j = 0;
+        int  k = 0;
+        int  l = 0;
+
+        // Only run if Grid has been generated
+        if(! gridGenerated)
+        {
+            return ;
+        }
+
+        CubeClass  tmpCube = null;
+        bool  isError = false;
+
+        for(i = 1; i <= n; i++)
+        {
+            for(j = 1; j <= n; j++)
+            {
+                for(k = 1; k <= n; k++)
+                {
+                    tmpCube = (CubeClass )GridArray[i, j, k];
+                    if(tmpCube.isVisible && ((0 == tmpCube.number) && (1 == tmpCube.noteCount)))
+                    {
+                        // Scan notes for remaining candidate note
+                        for(l = 1; l <= n; l++)
+                        {
+                            if(tmpCube.notes[l] == l)
+                            {
+                                break ;
+                            }
+                        }
+
+                        if((1 <= l) && (l <= n) )
+                        {
+                            tmpCube.SetNumber(tmpCube.notes[l]);
+                        }
+
+                        if((tmpCube.number > 0) && (tmpCube.number != tmpCube.numberKey))
+                        {
+                            isError = true;
+                        }
+                        else
+                        {
+                            isError = false;
+                        }
+
+                        if(doErrorDetection)
+                        {
+                            if(isError)
+                            {
+                                tmpCube.DisplayError (doErrorDetection);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    // Fill in grid with legal numbers
+    // NOTE: currently hard-coded to 9x9x9
+
+    public virtual void GeneratePuzzleDeterministically ()
+    {
+        int  startFace = 0;
+        int  startLevel = 0;
+        int  startSlice = 0;
+        int  newStartFace = 0;
+        int  newStartLevel = 0;
+        int  newStartSlice = 0;
+        int  tmpi = 0;
+        int  tmpj = 0;
+        int  tmpk = 0;
+        int  tmpl = 0;
+        int  tmpIteration = 0;
+
+        bool  noErrors = false;
+        bool  isSuccessful = false;
+        int  dirn = NONE;
+        bool[ ]  noteCells = null;
+
+        noteCells = new bool[n + 1];
+        noteCells[0] = true; // Block this index from random selection
+        CubeClass  cube = null; // Pointer to working cube
+        int  val = 0;
+        int  fromFaceStart = 0;
+        int  fromLevelStart = 0;
+        int  fromSliceStart = 0;
+        int  fromFaceEnd = 0;
+        int  fromLevelEnd = 0;
+        int  fromSliceEnd = 0;
+        int  toFaceStart = 0;
+        int  toLevelStart = 0;
+        int  toSliceStart = 0;
+        int  toFaceEnd = 0;
+        int  toLevelEnd = 0;
+        int  toSliceEnd = 0;
+        bool  checkFit = false;
+
+        for(tmpi = 1; tmpi <= 9; tmpi++)
+        {
+            noteCells[tmpi] = false;
+        }
+
+        for(tmpk = 1; tmpk <= nSqrt; tmpk++)
+        {
+            for(tmpj = 1; tmpj <= nSqrt; tmpj++)
+            {
+                for(tmpi = 1; tmpi <= nSqrt; tmpi++)
+                {
+                    for(tmpl = 1; tmpl <= nSqrt; tmpl++)
+                    {
+                        newStartFace = (int) (((tmpk - 1) * nSqrt) + tmpj);
+                        newStartLevel = (int) (((tmpi - 1) * nSqrt) + 1);
+                        newStartSlice = (int) (((tmpl - 1) * nSqrt) + 1);
+
+                        if((tmpk == 1) && (tmpj == 1) && (tmpi == 1) && (tmpl == 1))
+                        {
+                            // Generate a solution for the first face
+                            startFace = 1;
+                            for(startLevel = 1; startLevel <= nSqrt; startLevel++)
+                            {
+                                for(startSlice = 1; startSlice <= nSqrt; startSlice++)
+                                {
+                                    val = 0;
+                                    while(noteCells[val])
+                                    {
+                                        val = (int)(UnityEngine.Random.Range (1, n + 1));
+                                    }
+                                    noteCells[val] = true;
+                                    cube = (CubeClass )GridArray[startFace, startLevel, startSlice];
+                                    noErrors = CheckFit (val, startFace, startLevel, startSlice, isSuccessful, NUMBER_KEY);
+                                    if(noErrors)
+                                    {
+                                        cube.numberKey = val;
+                                        cube.SetNumber (val);
+                                    }
+                                    else
+                                    {
+                                        Debug.LogError ("GeneratePuzzleDeterministically: ERROR: Failed to find fit on " + Convert.ToString ("first facet of first face!"));
+                                    }
+                                }
+                            }
+                        }
+
+                        // Copy the previous slice group, shifted by one level
+                        if(tmpl > 1)
+                        {
+                            for(tmpIteration = 1; tmpIteration <= nSqrt; tmpIteration++)
+                            {
+                                toFaceStart = newStartFace;
+                                toFaceEnd = newStartFace;
+                                toLevelStart = newStartLevel + tmpIteration - 1;
+                                toLevelEnd = toLevelStart;
+                                toSliceStart = newStartSlice;
+                                toSliceEnd = (int) (toSliceStart + nSqrt - 1);
+                                fromFaceStart = newStartFace;
+                                fromFaceEnd = fromFaceStart;
+                                fromLevelStart = newStartLevel + tmpIteration;
+                                if(tmpIteration == nSqrt)
+                                {
+                                    fromLevelStart = newStartLevel; // Shuffle to original position
+                                }
+                                fromLevelEnd = fromLevelStart;
+                                fromSliceStart = (int) (newStartSlice - nSqrt);
+                                fromSliceEnd = (int) (fromSliceStart + nSqrt - 1);
+                                checkFit = true;
+
+                                TransformLine (fromFaceStart, fromLevelStart, fromSliceStart, fromFaceEnd, fromLevelEnd, fromSliceEnd, toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, checkFit);
+                            }
+                        }
+
+                        // Copy the previous level group, shifted by one slice
+                        if((tmpi > 1) && (tmpl == 1))
+                        {
+                            for(tmpIteration = 1; tmpIteration <= nSqrt; tmpIteration++)
+                            {
+                                toFaceStart = newStartFace;
+                                toFaceEnd = newStartFace;
+                                toSliceStart = newStartSlice + tmpIteration - 1;
+                                toSliceEnd = toSliceStart;
+                                toLevelStart = newStartLevel;
+                                toLevelEnd = (int) (toLevelStart + nSqrt - 1);
+                                fromFaceStart = newStartFace;
+                                fromFaceEnd = fromFaceStart;
+                                fromSliceStart = newStartSlice + tmpIteration;
+                                if(tmpIteration == nSqrt)
+                                {
+                                    fromSliceStart = newStartSlice; // Shuffle to original position
+                                }
+                                fromSliceEnd = fromSliceStart;
+                                fromLevelStart = (int) (newStartLevel - nSqrt);
+                                fromLevelEnd = (int) (fromLevelStart + nSqrt - 1);
+                                checkFit = true;
+
+                                TransformLine (fromFaceStart, fromLevelStart, fromSliceStart, fromFaceEnd, fromLevelEnd, fromSliceEnd, toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, checkFit);
+                            }
+                        }
+
+                        // Copy the previous face shifted by one level, then rotate the level
+                        if((tmpj > 1) && (tmpi == 1) && (tmpl == 1))
+                        {
+                            for(tmpIteration = 1; tmpIteration <= nSqrt; tmpIteration++)
+                            {
+                                toFaceStart = newStartFace;
+                                toFaceEnd = newStartFace;
+                                toLevelStart = newStartLevel + tmpIteration - 1;
+                                toLevelEnd = toLevelStart;
+                                toSliceStart = newStartSlice;
+                                toSliceEnd = (int) (toSliceStart + nSqrt - 1);
+                                fromFaceStart = newStartFace - 1;
+                                fromFaceEnd = fromFaceStart;
+                                fromLevelStart = newStartLevel + tmpIteration;
+                                if(tmpIteration == nSqrt)
+                                {
+                                    fromLevelStart = newStartLevel; // Shuffle to original position
+                                }
+                                fromLevelEnd = fromLevelStart;
+                                fromSliceStart = newStartSlice;
+                                fromSliceEnd = (int) (fromSliceStart + nSqrt - 1);
+                                checkFit = false;
+
+                                TransformLine (fromFaceStart, fromLevelStart, fromSliceStart, fromFaceEnd, fromLevelEnd, fromSliceEnd, toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, checkFit);
+
+                                // NOTE: This line is rotated along a level axis
+                                dirn = (int) (NEGATIVE);
+                                checkFit = true;
+
+                                RotateLine (toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, dirn, checkFit);
+                            }
+                        }
+
+                        // Copy the face one face group back, shifted by one level
+                        if((tmpk > 1) && (tmpj == 1) && (tmpi == 1) && (tmpl == 1))
+                        {
+                            for(tmpIteration = 1; tmpIteration <= nSqrt; tmpIteration++)
+                            {
+                                toFaceStart = newStartFace;
+                                toFaceEnd = newStartFace;
+                                toLevelStart = newStartLevel + tmpIteration - 1;
+                                toLevelEnd = toLevelStart;
+                                toSliceStart = newStartSlice;
+                                toSliceEnd = (int) (toSliceStart + nSqrt - 1);
+                                fromFaceStart = (int) (newStartFace - nSqrt);
+                                fromFaceEnd = fromFaceStart;
+                                fromLevelStart = newStartLevel + tmpIteration;
+                                if(tmpIteration == nSqrt)
+                                {
+                                    fromLevelStart = newStartLevel; // Shuffle to original position
+                                }
+                                fromLevelEnd = fromLevelStart;
+                                fromSliceStart = newStartSlice;
+                                fromSliceEnd = (int) (fromSliceStart + nSqrt - 1);
+                                checkFit = true;
+
+                                TransformLine (fromFaceStart, fromLevelStart, fromSliceStart, fromFaceEnd, fromLevelEnd, fromSliceEnd, toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, checkFit);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    // Transform a 1 axis line into another 1 axis line
+
+    public virtual void TransformLine (int fromFaceStart, int fromLevelStart, int fromSliceStart, int fromFaceEnd, int fromLevelEnd, int fromSliceEnd, int toFaceStart, int toLevelStart, int toSliceStart, int toFaceEnd, int toLevelEnd, int toSliceEnd, bool checkFit)
+    {
+        int  i = 0;
+        int  fromFaceIndex = 0;
+        int  fromLevelIndex = 0;
+        int  fromSliceIndex = 0;
+        int  toFaceIndex = 0;
+        int  toLevelIndex = 0;
+        int  toSliceIndex = 0;
+        int  fromDirection = (int) (NONE);
+        int  toDirection = (int) (NONE);
+        int  fromDirection2 = (int) (NONE);
+        int  toDirection2 = (int) (NONE);
+        int  scalarFrom = (int) (NONE);
+        int  scalarTo = (int) (NONE);
+        int  incrementer = 0;
+        CubeClass  fromCube = null;
+        CubeClass  toCube = null;
+        bool  checkFit2 = false;
+        int  scalarIncrementerFrom = 0;
+        int  scalarIncrementerTo = 0;
+
+        if(fromFaceStart != fromFaceEnd)
+        {
+            // Face twist
+            fromDirection = (int) (FILE);
+            if(fromFaceStart < fromFaceEnd)
+            {
+                fromDirection2 = (int) (IN);
+                scalarFrom = (int) (POSITIVE);
+                incrementer = (int) (1 + fromFaceEnd - fromFaceStart);
+            }
+            else
+            {
+                fromDirection2 = (int) (OUT);
+                scalarFrom = (int) (NEGATIVE);
+                incrementer = (int) (1 + fromFaceStart - fromFaceEnd);
+            }
+        }
+        else if(fromLevelStart != fromLevelEnd)
+        {
+            // Level twist
+            fromDirection = (int) (COLUMN);
+            if(fromLevelStart < fromLevelEnd)
+            {
+                fromDirection2 = (int) (DOWN);
+                scalarFrom = (int) (POSITIVE);
+                incrementer = (int) (1 + fromLevelEnd - fromLevelStart);
+            }
+            else
+            {
+                fromDirection2 = (int) (UP);
+                scalarFrom = (int) (NEGATIVE);
+                incrementer = (int) (1 + fromLevelStart - fromLevelEnd);
+            }
+        }
+        else if(fromSliceStart != fromSliceEnd)
+        {
+            // Slice twist
+            fromDirection = (int) (ROW);
+            if(fromSliceStart < fromSliceEnd)
+            {
+                fromDirection2 = (int) (RIGHT);
+                scalarFrom = (int) (POSITIVE);
+                incrementer = (int) (1 + fromSliceEnd - fromSliceStart);
+            }
+            else
+            {
+                fromDirection2 = (int) (LEFT);
+                scalarFrom = (int) (NEGATIVE);
+                incrementer = (int) (1 + fromSliceStart - fromSliceEnd);
+            }
+        }
+
+        if(toFaceStart != toFaceEnd)
+        {
+            // Face twist
+            toDirection = (int) (FILE);
+            if(toFaceStart < toFaceEnd)
+            {
+                toDirection2 = (int) (IN);
+                scalarTo = (int) (POSITIVE);
+            }
+            else
+            {
+                toDirection2 = (int) (OUT);
+                scalarTo = (int) (NEGATIVE);
+            }
+        }
+        else if(toLevelStart != toLevelEnd)
+        {
+            // Level twist
+            toDirection = (int) (COLUMN);
+            if(toLevelStart < toLevelEnd)
+            {
+                toDirection2 = (int) (DOWN);
+                scalarTo = (int) (POSITIVE);
+            }
+            else
+            {
+                toDirection2 = (int) (UP);
+                scalarTo = (int) (NEGATIVE);
+            }
+        }
+        else if(toSliceStart != toSliceEnd)
+        {
+            // Slice twist
+            toDirection = (int) (ROW);
+            if(toSliceStart < toSliceEnd)
+            {
+                toDirection2 = (int) (RIGHT);
+                scalarTo = (int) (POSITIVE);
+            }
+            else
+            {
+                toDirection2 = (int) (LEFT);
+                scalarTo = (int) (NEGATIVE);
+            }
+        }
+
+        fromFaceIndex = (int) fromFaceStart;
+        fromLevelIndex = (int) fromLevelStart;
+        fromSliceIndex = (int) fromSliceStart;
+        toFaceIndex = (int) toFaceStart;
+        toLevelIndex = (int) toLevelStart;
+        toSliceIndex = (int) toSliceStart;
+
+        for(i = 0; i < incrementer; i++)
+        {
+            if(scalarFrom == POSITIVE)
+            {
+                scalarIncrementerFrom = (int) (i);
+            }
+            else
+            {
+                scalarIncrementerFrom = (int) (-i);
+            }
+
+            if(scalarTo == POSITIVE)
+            {
+                scalarIncrementerTo = (int) (i);
+            }
+            else
+            {
+                scalarIncrementerTo = (int) (-i);
+            }
+
+            if(fromDirection == ROW)
+            {
+                fromSliceIndex = (int) (fromSliceStart + scalarIncrementerFrom);
+            }
+
+            if(fromDirection == COLUMN)
+            {
+                fromLevelIndex = (int) (fromLevelStart + scalarIncrementerFrom);
+            }
+
+            if(fromDirection == FILE)
+            {
+                fromFaceIndex = (int) (fromFaceStart + scalarIncrementerFrom);
+            }
+
+            if(toDirection == ROW)
+            {
+                toSliceIndex = (int) (toSliceStart + scalarIncrementerTo);
+            }
+
+            if(toDirection == COLUMN)
+            {
+                toLevelIndex = (int) (toLevelStart + scalarIncrementerTo);
+            }
+
+            if(toDirection == FILE)
+            {
+                toFaceIndex = (int) (toFaceStart + scalarIncrementerTo);
+            }
+
+            fromCube = ((CubeClass )GridArray[fromFaceIndex, fromLevelIndex, fromSliceIndex]);
+            toCube = ((CubeClass )GridArray[toFaceIndex, toLevelIndex, toSliceIndex]);
+
+            if(!checkFit || ( CheckFit (fromCube.numberKey, toFaceIndex, toLevelIndex, toSliceIndex, checkFit2, NUMBER_KEY)))
+            {
+                toCube.numberKey = fromCube.numberKey;
+                toCube.SetNumber (fromCube.numberKey);
+            }
+            else
+            {
+                Debug.LogError ("Grid.TransformLine: ERROR: Proposed number does not fit with previously existing values!");
+            }
+        }
+    }
+
+    // Rotate cubes either left or right
+
+    public virtual void RotateLine (int faceStart, int levelStart, int sliceStart, int faceEnd, int levelEnd, int sliceEnd, int direction, bool checkFit)
+    {
+        int  i = 0;
+        int  num_iterations = 0;
+        int  faceIndex = 0;
+        int  levelIndex = 0;
+        int  sliceIndex = 0;
+        int  scalar = 0;
+        CubeClass  toCube = null;
+        int[ ]  transferCubeNum = null;
+        bool  checkFit2 = false;
+
+        if(faceStart != faceEnd)
+        {
+            LINETYPE = (int) (FILE);
+            num_iterations = 1 + faceEnd - faceStart;
+        }
+        else if(levelStart != levelEnd)
+        {
+            LINETYPE = (int) (COLUMN);
+            num_iterations = 1 + levelEnd - levelStart;
+        }
+        else if(sliceStart != sliceEnd)
+        {
+            LINETYPE = (int) (ROW);
+            num_iterations = 1 + sliceEnd - sliceStart;
+        }
+
+        // Save previous numbers into array
+        transferCubeNum = new int[num_iterations + 1];
+
+        faceIndex = (int) faceStart;
+        levelIndex = (int) levelStart;
+        sliceIndex = (int) sliceStart;
+
+        for(i = 0; i < num_iterations; i++)
+        {
+            if(LINETYPE == ROW)
+            {
+                sliceIndex = (int) ((int)sliceStart + i);
+            }
+
+            if(LINETYPE == COLUMN)
+            {
+                levelIndex = (int) ((int) levelStart + i);
+            }
+
+            if(LINETYPE == FILE)
+            {
+                faceIndex = (int) ((int) faceStart + i);
+            }
+
+            CubeClass  tmpCube = (CubeClass )((GridArray)[faceIndex, levelIndex, sliceIndex]);
+            transferCubeNum[i + 1] = (int) ((int) tmpCube.numberKey);
+            tmpCube.numberKey = (int) 0;
+            tmpCube.SetNumber (0);
+        }
+
+        if(direction == POSITIVE)
+        {
+            scalar = (int) (-1);
+        }
+        else if(direction == NEGATIVE)
+        {
+            scalar = (int) (1);
+        }
+
+        for(i = 0; i < num_iterations; i++)
+        {
+            if(LINETYPE == ROW)
+            {
+                sliceIndex = (int) ((int) sliceStart + i);
+            }
+
+            if(LINETYPE == COLUMN)
+            {
+                levelIndex = (int) ((int) levelStart + i);
+            }
+
+            if(LINETYPE == FILE)
+            {
+                faceIndex = (int) ((int) faceStart + i);
+            }
+
+            toCube = (CubeClass )((GridArray)[faceIndex, levelIndex, sliceIndex]);
+            int  iN = (int) (i + 1);
+            if((iN + scalar) > num_iterations)
+            {
+                iN = (int) (0); // Avoid error when cycling 'up' from final array index
+            }
+            else if((iN + scalar) < 1)
+            {
+                iN = (int) (num_iterations + 1); // Avoid error when cycling 'down' from first index and wrapping around to LAST
+            }
+
+            if(!checkFit || ( CheckFit (transferCubeNum[iN + scalar], faceIndex, levelIndex, sliceIndex, checkFit2, NUMBER_KEY)))
+            {
+                toCube.numberKey = transferCubeNum[iN + scalar];
+                toCube.SetNumber (toCube.numberKey);
+            }
+            else
+            {
+                Debug.LogError ("Grid.RotateLine: ERROR: Proposed number does not fit with previously existing values!");
+            }
+        }
+    }
+
+    public virtual void SetShuffle (int times, int shuffleType)
+    {
+        /* This method deterministically computes N many pseudorandom shuffle steps          */
+        /* stored in an array. The steps are transpositions, described in the ShuffleStep    */
+        /* class. This method only generates the steps and stores them in an array, the      */
+        /* ShuffleGrid() method actually applies them.                                       */
+
+        /* shuffleType determines the method for randomly generating the initial seed for the step generation.  */
+        /* shuffleType == SHUFFLERANDOM produces a seed based upon the DateTime.String so every grid has a different seed.  */
+        /* shuffleType == SHUFFLESTATIC produces a seed based upon the "StaticShuffle" String, so that every grid has the same seed. */
+        /* shuffleType == SHUFFLEDATE  produces a seed based upon the current date, so every grid from the same day shares a seed. */
+        /* shuffleType == SHUFFLERESUME is used when reloading a game, to continue the same shuffle.   */
+
+        int  i = 0;
+        int  INTTOCHAR = '0';
+        int  HEXTOINT = 'a';
+        int  hashSteps = 0;
+        char  tmpC = '\0';
+        char  tmpD = '\0';
+        char  tmpE = '\0';
+        int  tmpA = 0;
+        int  tmpB = 0;
+        int  tmpY = 0;
+        int  implemented = 0;
+        string  tmpString = null;
+        string  fullhash = null;
+        ShuffleStep  newElement = null;
+
+        // NOTE: each step needs 1.5 bytes of hash characters- must be a multiple of 3
+        hashSteps = (int) (Mathf.Floor ((float)((times * 3) / 40)) + 1);
+
+        if(shuffleType == SHUFFLEDATE)
+        {
+            hashSeed = DateTime.Now.ToShortDateString ();
+        }
+        else if(shuffleType == SHUFFLESTATIC)
+        {
+            hashSeed = "StaticShuffle";
+        }
+        else if(shuffleType == SHUFFLERANDOM)
+        {
+            hashSeed = DateTime.Now.ToString ();
+        }
+        else if(shuffleType != SHUFFLERESUME)
+        {
+            Debug.LogError ("Grid.SetShuffle: Unrecognized shuffleType: " + shuffleType);
+        }
+
+        // Generate the needed amount of hashes
+        for(i = 1; i <= hashSteps; i++)
+        {
+            tmpString = hashSeed + i;
+            fullhash = fullhash + SHA1Sum (tmpString);
+        }
+
+        // SPLIT fullhash into chunks and assign to array shuffle
+        // SEED - each step uses three hex characters:
+        // 1) Value range 1-7 to choose type of shuffle
+        // 2) Value range 1-9 (types 1-4) or 1-3 (types 5-7) to pick the source
+        // 3) Value range 1-9 (types 1-4) or 1-3 (types 5-7) to pick the target
+        implemented = 7;
+
+        for(i = 1; i < ((times * 3) + 1); i += 3)
+        {
+            tmpC = ((char)fullhash[i - 1]);
+            tmpA = (int) (tmpC);
+            if(('0' <= tmpC) && (tmpC <= '9'))
+            {
+                tmpA -= INTTOCHAR;
+            }
+            else if(('a' <= tmpC) && (tmpC <= 'f'))
+            {
+                tmpA -= HEXTOINT;
+                tmpA += 10;
+            }
+            tmpA = (int) (tmpA % implemented);
+            tmpA++;
+
+            tmpD = ((char)fullhash[i + 0]);
+            tmpB = (int) (tmpD);
+            if(('0' <= tmpD) && (tmpD <= '9'))
+            {
+                tmpB -= INTTOCHAR;
+            }
+            else if(('a' <= tmpD) && (tmpD <= 'f'))
+            {
+                tmpB -= HEXTOINT;
+                tmpB += 10;
+            }
+            if(tmpA <= 4)
+            {
+                tmpB = (int) (tmpB % 9);
+            }
+            else
+            {
+                tmpB = (int) (tmpB % 3);
+            }
+            tmpB++;
+            tmpE = ((char)fullhash[i + 1]);
+            tmpY = (int) (tmpE);
+            if(('0' <= tmpE) && (tmpE <= '9'))
+            {
+                tmpY -= INTTOCHAR;
+            }
+            else if(('a' <= tmpE) && (tmpE <= 'f'))
+            {
+                tmpY -= HEXTOINT;
+                tmpY += 10;
+            }
+            if(tmpA <= 4)
+            {
+                tmpY = (int) (tmpY % 9);
+            }
+            else
+            {
+                tmpY = (int) (tmpY % 3);
+            }
+            tmpY++;
+            switch (tmpA)
+            {
+                case 1:
+                    if(tmpY == tmpB || tmpY > n) // not adjacent and not out of range
+                    {
+                        tmpY = tmpB % n + 1;
+                    }
+                    break;
+                case 2:
+                    int tmpLowerBound, tmpUpperBound;
+                    if(tmpB <= nSqrt)
+                    {
+                        tmpLowerBound = (int) ((int) 1);
+                        tmpUpperBound = (int) ((int) nSqrt);
+                    }
+                    else
+                    {
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
+                    }
+                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    {
+                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        {
+                            tmpY = (int) (tmpB + 1);
+                        }
+                        else
+                        {
+                            tmpY = (int) (tmpLowerBound);
+                        }
+                    }
+                    break;
+                case 3:
+                    // In terms of which slice is shuffled with which
+                    if(tmpB <= nSqrt)
+                    {
+                        tmpLowerBound = (int) (1);
+                        tmpUpperBound = (int) (nSqrt);
+                    }
+                    else
+                    {
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
+                    }
+                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    {
+                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        {
+                            tmpY = (int) (tmpB + 1);
+                        }
+                        else
+                        {
+                            tmpY = (int) (tmpLowerBound);
+                        }
+                    }
+                    break;
+                case 4:
+                    // In terms of which slice is shuffled with which
+                    if(tmpB <= nSqrt)
+                    {
+                        tmpLowerBound = (int) ((int) 1);
+                        tmpUpperBound = (int) ((int) nSqrt);
+                    }
+                    else
+                    {
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
+                    }
+                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    {
+                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        {
+                            tmpY = (int) (tmpB + 1);
+                        }
+                        else
+                        {
+                            tmpY = (int) (tmpLowerBound);
+                        }
+                    }
+                    break;
+                case 5:
+                    // NOTE: Assumes SOURCE and TARGET WILL INTERACT AT THE SAME FACE/LEVEL/SLICE LOCATION
+                    int beg = (int) (nSqrt * (tmpB - 1) + 1);
+                    int end = (int) (beg + nSqrt - 1);
+                    int tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
+                    int tmpD1 = (int) (tmpC1 + nSqrt - 1);
+                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    {
+                        if(beg == 1 || beg == 4)
+                        {
+                            tmpY = (int) (beg + nSqrt);
+                        }
+                        else
+                        {
+                            tmpY = (int) (1);
+                        }
+                    }
+                    tmpB = (int) ((int) beg);
+                    tmpY = (int) ((int) tmpC1);
+                    break;
+                case 6:
+                    beg = (int) (nSqrt * (tmpB - 1) + 1);
+                    end = (int) (beg + nSqrt - 1);
+                    tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
+                    tmpD1 = (int) (tmpC1 + nSqrt - 1);
+                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    {
+                        if(beg == 1 || beg == 4)
+                        {
+                            tmpY = (int) (beg + nSqrt);
+                        }
+                        else
+                        {
+                            tmpY = (int) (1);
+                        }
+                    }
+                    tmpB = (int) ((int) beg);
+                    tmpY = (int) ((int) tmpC1);
+                    break;
+                case 7:
+                    beg = (int) (nSqrt * (tmpB - 1) + 1);
+                    end = (int) (beg + nSqrt - 1);
+                    tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
+                    tmpD1 = (int) (tmpC1 + nSqrt - 1);
+                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    {
+                        if(beg == 1 || beg == 4)
+                        {
+                            tmpY = (int) (beg + nSqrt);
+                        }
+                        else
+                        {
+                            tmpY = (int) (1);
+                        }
+                    }
+                    tmpB = (int) ((int) beg);
+                    tmpY = (int) ((int) tmpC1);
+                    break;
+                default:
+                    break;
+            }
+
+            newElement = new ShuffleStep (tmpA, tmpB, tmpY);
+
+            shuffle[(int)((i + 2) / 3)] = newElement;
+        }
+    }
+
+    // Shuffle all cube faces and their numbers.
+
+    public virtual void ShuffleGrid (int times)
+    {
+        /* Remix the numbers */
+        int  type = 0;
+        int  numA = 0;
+        int  numB = 0;
+        ShuffleStep  s = null;
+
+        if(debugShuffleGrid)
+            Debug.Log ("Grid.ShuffleGrid: BEGIN shuffling " + times + " times");
+
+        isShuffling = true;
+
+        for(int tmpIter = 1; tmpIter <= times; tmpIter ++)
+        {
+            s = shuffle[tmpIter];
+            type = s.shuffleType;
+
+            if(debugShuffleGrid)
+                Debug.Log ("Grid.ShuffleGrid: Shuffle step " + tmpIter + " type " + type);
+            try
+            {
+                switch (type)
+                {
+                    case 1:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridNumbers (numA, numB);
+
+                        break;
+                    case 2:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridSlices (numA, numB);
+
+                        break;
+                    case 3:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridLevels (numA, numB);
+
+                        break;
+                    case 4:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridFaces (numA, numB);
+
+                        break;
+                    case 5:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridSliceGroups (numA, numB);
+
+                        break;
+                    case 6:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridLevelGroups (numA, numB);
+
+                        break;
+                    case 7:
+                        numA = s.valA;
+                        numB = s.valB;
+                        ShuffleGridFaceGroups (numA, numB);
+
+                        break;
+                    default:
+                        break;
+                }
+            }
+            catch(Exception e)
+            {
+                Debug.LogError ("Grid.ShuffleGrid: Caught Exception: " + e.ToString ());
+            }
+        }
+
+        // Only hilight inconsistency if we (the user) messed things up.
+        isShuffling = false;
+
+        if(debugShuffleGrid)
+            Debug.Log ("Grid.ShuffleGrid: END");
+    }
+
+    public virtual void ShuffleGridNumbers (int numA, int numB)
+    {
+        int  i = 0;
+        int  j = 0;
+        int  k = 0;
+        CubeClass  tmpCube = null;
+
+        // Shuffle 'pairs of numbers' within a cube (No Flipping)
+        //	(1 is 9, 7 is 3, etc... anything goes)
+
+        for(i = 1; i <= n; i ++)
+        {
+            for(j = 1; j <= n; j ++)
+            {
+                for(k = 1; k <= n; k ++)
+                {
+                    tmpCube = (CubeClass )((GridArray)[i, j, k]);
+                    if(tmpCube.numberKey == numA)
+                    {
+                        if(tmpCube.isClue)
+                        {
+                            SetNumberClue (i, j, k, numB);
+                        }
+                        else
+                        {
+                            SetNumberKey (i, j, k, numB);
+                        }
+                    }
+                    else if(tmpCube.numberKey == numB)
+                    {
+                        if(tmpCube.isClue)
+                        {
+                            SetNumberClue (i, j, k, numA);
+                        }
+                        else
+                        {
+                            SetNumberKey (i, j, k, numA);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridSlices (int sliceA, int sliceB)
+    {
+        int  i = 0;
+        int  j = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'pairs of slices' within a grid (No Flipping)
+
+        for(i = 1; i <= n; i += 1)
+        {
+            for(j = 1; j <= n; j += 1)
+            {
+                tmpCubeA = (CubeClass )((GridArray)[i, j, sliceA]); // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                tmpCubeB = (CubeClass )((GridArray)[i, j, sliceB]);
+
+                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                // Un-fix the GREEN insides (otherwise not updating)
+                if(tempCubeAHadClue)
+                {
+                    UnsetNumberClue (i, j, sliceA);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    UnsetNumberClue (i, j, sliceB);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    SetNumberClue (i, j, sliceA, tmpNumKeyB);
+                }
+                else
+                {
+                    SetNumberKey (i, j, sliceA, tmpNumKeyB);
+                }
+
+                if(tempCubeAHadClue)
+                {
+                    SetNumberClue (i, j, sliceB, tmpNumKeyA);
+                }
+                else
+                {
+                    SetNumberKey (i, j, sliceB, tmpNumKeyA);
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridLevels (int levelA, int levelB)
+    {
+        int  i = 0;
+        int  j = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'pairs of levels' within a grid (No Flipping)
+
+        for(i = 1; i <= n; i += 1)
+        {
+            for(j = 1; j <= n; j += 1)
+            {
+                tmpCubeA = (CubeClass )((GridArray)[i, levelA, j]); // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                tmpCubeB = (CubeClass )((GridArray)[i, levelB, j]);
+
+                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                // Un-fix the GREEN insides (otherwise not updating)
+                if(tempCubeAHadClue)
+                {
+                    UnsetNumberClue (i, levelA, j);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    UnsetNumberClue (i, levelB, j);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    SetNumberClue (i, levelA, j, tmpNumKeyB);
+                }
+                else
+                {
+                    SetNumberKey (i, levelA, j, tmpNumKeyB);
+                }
+
+                if(tempCubeAHadClue)
+                {
+                    SetNumberClue (i, levelB, j, tmpNumKeyA);
+                }
+                else
+                {
+                    SetNumberKey (i, levelB, j, tmpNumKeyA);
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridFaces (int faceA, int faceB)
+    {
+        int  i = 0;
+        int  j = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'pairs of faces' within a grid (No Flipping)
+
+        for(i = 1; i <= n; i += 1)
+        {
+            for(j = 1; j <= n; j += 1)
+            {
+                tmpCubeA = (CubeClass )((GridArray)[faceA, i, j]); // NOTE: Compare to ShuffleGridSlices, which only differes in GridArray indices
+                tmpCubeB = (CubeClass )((GridArray)[faceB, i, j]);
+
+                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                // Un-fix the GREEN insides (otherwise not updating)
+                if(tempCubeAHadClue)
+                {
+                    UnsetNumberClue (faceA, i, j);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    UnsetNumberClue (faceB, i, j);
+                }
+
+                if(tempCubeBHadClue)
+                {
+                    SetNumberClue (faceA, i, j, tmpNumKeyB);
+                }
+                else
+                {
+                    SetNumberKey (faceA, i, j, tmpNumKeyB);
+                }
+
+                if(tempCubeAHadClue)
+                {
+                    SetNumberClue (faceB, i, j, tmpNumKeyA);
+                }
+                else
+                {
+                    SetNumberKey (faceB, i, j, tmpNumKeyA);
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridSliceGroups (int sliceA, int sliceB)
+    {
+        int  i = 0;
+        int  j = 0;
+        int  offset = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'groups of slices' within a grid (No Flipping)
+
+        for(offset = 0; offset < nSqrt; offset++)
+        {
+            for(i = 1; i <= n; i += 1)
+            {
+                for(j = 1; j <= n; j += 1)
+                {
+                    // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                    tmpCubeA = (CubeClass )((GridArray)[i, j, sliceA + offset]);
+                    tmpCubeB = (CubeClass )((GridArray)[i, j, sliceB + offset]);
+
+                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                    // Un-fix the GREEN insides (otherwise not updating)
+                    if(tempCubeAHadClue)
+                    {
+                        UnsetNumberClue (i, j, (sliceA + offset));
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        UnsetNumberClue (i, j, (sliceB + offset));
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        SetNumberClue (i, j, (sliceA + offset), tmpNumKeyB);
+                    }
+                    else
+                    {
+                        SetNumberKey (i, j, (sliceA + offset), tmpNumKeyB);
+                    }
+
+                    if(tempCubeAHadClue)
+                    {
+                        SetNumberClue (i, j, (sliceB + offset), tmpNumKeyA);
+                    }
+                    else
+                    {
+                        SetNumberKey (i, j, (sliceB + offset), tmpNumKeyA);
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridLevelGroups (int levelA, int levelB)
+    {
+        int  i = 0;
+        int  j = 0;
+        int  offset = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'groups of levels' within a grid (No Flipping)
+
+        for(offset = 0; offset < nSqrt; offset++)
+        {
+            for(i = 1; i <= n; i += 1)
+            {
+                for(j = 1; j <= n; j += 1)
+                {
+                    // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                    tmpCubeA = (CubeClass )((GridArray)[i, (levelA + offset), j]);
+                    tmpCubeB = (CubeClass )((GridArray)[i, (levelB + offset), j]);
+
+                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                    // Un-fix the GREEN insides (otherwise not updating)
+                    if(tempCubeAHadClue)
+                    {
+                        UnsetNumberClue (i, (levelA + offset), j);
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        UnsetNumberClue (i, (levelB + offset), j);
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        SetNumberClue (i, (levelA + offset), j, tmpNumKeyB);
+                    }
+                    else
+                    {
+                        SetNumberKey (i, (levelA + offset), j, tmpNumKeyB);
+                    }
+
+                    if(tempCubeAHadClue)
+                    {
+                        SetNumberClue (i, (levelB + offset), j, tmpNumKeyA);
+                    }
+                    else
+                    {
+                        SetNumberKey (i, (levelB + offset), j, tmpNumKeyA);
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void ShuffleGridFaceGroups (int faceA, int faceB)
+    {
+        int  i = 0;
+        int  j = 0;
+        int  offset = 0;
+        CubeClass  tmpCubeA = null;
+        CubeClass  tmpCubeB = null;
+        int  tmpNumKeyA = 0;
+        int  tmpNumKeyB = 0;
+        bool  tempCubeAHadClue = false;
+        bool  tempCubeBHadClue = false;
+
+        // Shuffle 'groups of faces' within a grid (No Flipping)
+
+        for(offset = 0; offset < nSqrt; offset++)
+        {
+            for(i = 1; i <= n; i += 1)
+            {
+                for(j = 1; j <= n; j += 1)
+                {
+                    // NOTE: Compare to ShuffleGridSlices, which only differes in GridArray indices
+                    tmpCubeA = (CubeClass )((GridArray)[(faceA + offset), i, j]);
+                    tmpCubeB = (CubeClass )((GridArray)[(faceB + offset), i, j]);
+
+                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
+                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
+                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
+                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+
+                    // Un-fix the GREEN insides (otherwise not updating)
+                    if(tempCubeAHadClue)
+                    {
+                        UnsetNumberClue ((faceA + offset), i, j);
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        UnsetNumberClue ((faceB + offset), i, j);
+                    }
+
+                    if(tempCubeBHadClue)
+                    {
+                        SetNumberClue ((faceA + offset), i, j, tmpNumKeyB);
+                    }
+                    else
+                    {
+                        SetNumberKey ((faceA + offset), i, j, tmpNumKeyB);
+                    }
+
+                    if(tempCubeAHadClue)
+                    {
+                        SetNumberClue ((faceB + offset), i, j, tmpNumKeyA);
+                    }
+                    else
+                    {
+                        SetNumberKey ((faceB + offset), i, j, tmpNumKeyA);
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void SetNumberKey (int face, int level, int slice, int num)
+    {
+        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+        if(cube.isClue)
+        {
+            UnsetNumberClue (face, level, slice);
+        }
+
+        cube.numberKey = num;
+        cube.isClue = false;
+    }
+
+    public virtual void SetNumberClue (int face, int level, int slice, int num)
+    {
+        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+
+        // Necessary for shuffling to make sure boundary condition is met
+        isClueSetting = true;
+        cube.numberKey = num;
+        cube.SetNumber (num);
+        GameObject  newNumberSymbol = cube.numberSymbol;
+        cube.ColorNumber (Color.black);
+        cube.isClue = true;
+        isClueSetting = false;
+    }
+
+    public virtual void UnsetNumberClue (int face, int level, int slice)
+    {
+        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+
+        cube.numberKey = 0;
+        cube.SetNumber (0);
+
+        GameObject  oldNumberSymbol = cube.numberSymbol;
+        if(oldNumberSymbol)
+        {
+            Destroy (oldNumberSymbol);
+            oldNumberSymbol = null;
+        }
+
+        cube.isClue = false;
+    }
+}
