@@ -1948,6 +1948,7 @@ public class GUIClass : MonoBehaviour
 
 	public virtual void Awake ()
 	{
+		StartCoroutine (Main ());
 	}
 	
 	public virtual void Start ()

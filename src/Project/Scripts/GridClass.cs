@@ -274,6 +274,7 @@ public partial class GridClass : MonoBehaviour
 		InitFeatures ();
 		doAutoNotes = false;
 		doErrorDetection = false;
+		Main();
 	}
 	
 	public virtual void GenerateGrid( int n ){ // generate the 9x9x9 grid

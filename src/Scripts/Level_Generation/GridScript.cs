@@ -347,7 +347,7 @@ public partial class GridClass : MonoBehaviour
 				shareFace1FacetRowPattern1_2 = true;
 				finished = true;
 				for (face = 4 ; face <= nSqrt+nSqrt; face ++)
-					facetSlope[face]= facetSlope[face-nSqrt];
+					facetSlope[face]= facetSlope[(int)(face-nSqrt)];
 			}
 			else
 			{
@@ -363,7 +363,7 @@ public partial class GridClass : MonoBehaviour
 				shareFace1FacetRowPattern1_3 = true;
 				finished = true;
 				for (face = 7 ; face <= nSqrt+nSqrt+nSqrt; face ++)
-					facetSlope[face]= facetSlope[face-2*nSqrt];
+					facetSlope[face]= facetSlope[(int)(face-2*nSqrt)];
 			}
 
 
@@ -376,7 +376,7 @@ public partial class GridClass : MonoBehaviour
 				shareFace1FacetRowPattern2_3 = true;
 				finished = true;
 				for (face = 7 ; face <= nSqrt+nSqrt+nSqrt; face ++)
-					facetSlope[face]= facetSlope[face-nSqrt];
+					facetSlope[face]= facetSlope[(int)(face-nSqrt)];
 			}
 			else
 			{

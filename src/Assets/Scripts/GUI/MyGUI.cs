@@ -11,20 +11,7 @@ public partial class GridClass : MonoBehaviour {
 		productSuffixLite = " Lite";
 		version = "1.0.5.3";
 
-		// if Grid.doVerifyLicense is true set Grid.versionType and Grid.versionRights strings based on Grid.isRegistered.
-		if((BUILDTYPE != BUILDMACAPPSTORELITE) && (BUILDTYPE != BUILDIOSAPPSTORELITE)) { // App Store is Lite by default!
-			// non-App Store Lite versions
-			if(!doVerifyLicense || (doVerifyLicense && isRegistered)) {
-				versionType = "Pro Version";
-				versionRights = "Unlimited Puzzles";
-			} else { 
-				versionType = "Lite Version";
-				versionRights = "Limited Puzzles";   	
-			}
-		} else { // App Store Lite versions
-			versionType = "Lite Version";
-			versionRights = "Limited Puzzles";
-		}
+		RefreshLicenseInfo();
 		buildDate = "2012-06-18";
 		buildTime = "12:45";
 

@@ -142,6 +142,11 @@ public class CubeClass : MonoBehaviour
 		}
 	}
 
+	public virtual void Awake()
+	{
+		Main();
+	}
+
 	public virtual void Start()
 	{
 		Init();
