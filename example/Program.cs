@@ -176,7 +176,7 @@ public static class Game
 			{
 				if (c.window == window)
 				{
-					output.WriteLine("  " + c.kind + " \"" + c.text + "\" " + c.rect + (c.enabled ? "" : " disabled"));
+					output.WriteLine("  " + c.kind + " \"" + c.text.Replace("\n", "\\n") + "\" " + c.rect + (c.enabled ? "" : " disabled"));
 				}
 			}
 		}
@@ -208,7 +208,7 @@ public static class Game
 					row.Append(error ? '!' : cube.cubeSelected ? '*' : ' ');
 					row.Append(s % 3 == 0 ? " " : "");
 				}
-				output.WriteLine(row.ToString().TrimEnd());
+				output.WriteLine(row);
 			}
 		}
 		if (GridClass.selectedCube)

@@ -200,6 +200,7 @@ namespace UnityEngine
 		{
 			Vector2 outerOrigin = origin;
 			string outerWindow = window;
+			origin = new Vector2(0, 0);
 			Draw("Window", clientRect, text);
 			origin = new Vector2(clientRect.x, clientRect.y);
 			window = text;

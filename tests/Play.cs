@@ -103,6 +103,31 @@ public abstract class Play
 		Do("cube " + c.face + " " + c.level + " " + c.slice);
 	}
 
+	// The cell of cube (f, l, s) as "show" prints it: its character, then its mark.
+	protected string Cell(CubeClass c)
+	{
+		Do("show");
+		string[] lines = Said().Split('\n');
+		int face = Array.IndexOf(lines, "Face " + c.face);
+		int at = 2 + (c.slice - 1) * 2 + (c.slice - 1) / 3;
+		return lines[face + c.level].Substring(at, 2);
+	}
+
+	protected string Clock()
+	{
+		return GUI.drawn.Find(c => c.kind == "Label" && c.text.Contains(":")).text;
+	}
+
+	protected string ClueMap()
+	{
+		string map = "";
+		foreach (CubeClass c in grid.GridArray)
+		{
+			map += c != null && c.isClue ? c.numberKey : 0;
+		}
+		return map;
+	}
+
 	protected int Clues()
 	{
 		int clues = 0;

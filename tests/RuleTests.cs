@@ -1,0 +1,109 @@
+using UnityEngine;
+using Xunit;
+
+// The rules the game's own missing parts carry.
+public class RuleTests : Play
+{
+	[Theory]
+	[InlineData("Easy", 144)]
+	[InlineData("Medium", 112)]
+	[InlineData("Hard", 82)]
+	public void NewGameHoldsItsCluesAndAValidShuffledSolution(string level, int clues)
+	{
+		GridClass.isRegistered = true;
+
+		NewGame(level);
+
+		Assert.True(GridClass.doGame);
+		Assert.Equal(clues, Clues());
+		Assert.True(grid.CheckIntegrity(GridClass.NUMBER_KEY));
+		Assert.Equal(clues, GridClass.numberCorrectCount);
+	}
+
+	[Fact]
+	public void RestartGivesBackTheSameCluesWithoutThePlayersNumbers()
+	{
+		NewGame("Easy");
+		string clues = ClueMap();
+		CubeClass cube = EmptyCube();
+		Select(cube);
+		Do("click " + cube.numberKey, "click 3 2");
+
+		Do("click Real Sudoku3D Lite", "click Play Game", "click Restart Game");
+
+		Assert.Equal(clues, ClueMap());
+		Assert.Equal(0, cube.number);
+		Assert.Equal(0, cube.noteCount);
+		Assert.Equal(144, GridClass.numberCorrectCount);
+		Assert.True(grid.CheckIntegrity(GridClass.NUMBER_KEY));
+	}
+
+	[Fact]
+	public void ACubeShowsOnlyWhenItsFaceLevelAndSliceAreAllOn()
+	{
+		NewGame("Easy");
+
+		Do("key x 2", "key c 5", "look");
+
+		for (int f = 1; f <= 9; f++)
+		{
+			for (int l = 1; l <= 9; l++)
+			{
+				for (int s = 1; s <= 9; s++)
+				{
+					Assert.Equal(l != 5 && s != 2, Cube(f, l, s).isVisible);
+				}
+			}
+		}
+		Assert.False(GridClass.isLayerVisibilityEvent);
+		Assert.False(GridClass.SlicePrevious[2]);
+		Assert.True(GridClass.LevelPrevious[4]);
+	}
+
+	[Fact]
+	public void TheDefaultBuildIsTheLiteWindowsSharewareThatVerifiesItsLicence()
+	{
+		Assert.Equal(grid.BUILDWINSHAREWARE, grid.BUILDTYPE);
+		Assert.True(grid.features[grid.FEATUREBUILDLITE]);
+		Assert.False(grid.features[grid.FEATUREBUILDPRO]);
+		Assert.True(grid.features[grid.FEATUREPUZZLESRANDOMEASY]);
+		Assert.True(grid.features[grid.FEATUREBUYNOW]);
+		Assert.True(grid.features[grid.FEATUREVERIFYLICENSE]);
+		Assert.False(grid.features[grid.FEATUREFPS]);
+		Assert.Equal("Real Sudoku3D Lite", GridClass.ProductName());
+		Assert.Equal("Lite Version", GridClass.versionType);
+		Assert.False(GridClass.fullVersion);
+	}
+
+	[Fact]
+	public void AProBuildHasAllPuzzlesAndNoPurchase()
+	{
+		grid.BUILDTYPE = grid.BUILDMACAPPSTOREPRO;
+
+		grid.InitFeatures();
+
+		Assert.True(grid.features[grid.FEATUREBUILDPRO]);
+		Assert.False(grid.features[grid.FEATUREBUILDLITE]);
+		Assert.True(grid.features[grid.FEATUREPUZZLESRANDOMALL]);
+		Assert.False(grid.features[grid.FEATUREBUYNOW]);
+		Assert.False(grid.features[grid.FEATUREREGISTER]);
+	}
+
+	[Fact]
+	public void TheShuffleFollowsItsSeed()
+	{
+		NewGame("Easy");
+		string first = ClueMap();
+		string seed = grid.hashSeed;
+
+		grid.hashSeed = "another seed";
+		Do("click Real Sudoku3D Lite", "click Play Game", "click Restart Game");
+		string other = ClueMap();
+		grid.hashSeed = seed;
+		Do("click Real Sudoku3D Lite", "click Play Game", "click Restart Game");
+
+		Assert.NotEqual(first, other);
+		Assert.Equal(first, ClueMap());
+		Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", grid.SHA1Sum("abc"));
+	}
+}
