@@ -170,8 +170,9 @@ public class JobTests : Play
 		string result = GUI.drawn.Find(c => c.window == "You Win!" && c.kind == "Label").text;
 		Assert.Contains("with a time of: " + Clock() + "\nat Game Level: Easy, with Auto Notes: Off and Error Detection: Off.", result);
 
-		Do("click winFacebookButton", "click winTwitterButton");
+		Do("click Fullscreen", "click winFacebookButton", "wait 2", "click winTwitterButton");
 		string said = Said();
+		Assert.False(Screen.fullScreen);
 		Assert.Contains("[clipboard I just completed Real Sudoku3D Lite with a time of " + Clock() + " at Game Level: Easy", said);
 		Assert.Contains("[open http://www.facebook.com/]", said);
 		Assert.Contains("[clipboard I won the Easy level @PuzzleCube in " + Clock(), said);
@@ -184,6 +185,10 @@ public class JobTests : Play
 		Do("click rateButton", "click marketingButton", "click dismissButton");
 		Assert.Equal("> click rateButton\n[open http://www.puzzlecube.example/download.html]\n> click marketingButton\n[open http://www.puzzlecube.example/download.html]\n> click dismissButton\n", Said());
 		Assert.False(ShowsWindow("Get Real Sudoku3D Pro!"));
+
+		Do(Menu, "click Play Game", "click Easy Game");
+		Select(EmptyCube());
+		Assert.NotNull(GridClass.selectedCube);
 	}
 
 	[Fact]
