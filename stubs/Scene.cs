@@ -335,13 +335,8 @@ namespace UnityEngine
 			}
 		}
 
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Ray ray = new Ray();
-			ray.origin = transform.position;
-			ray.direction = transform.rotation * Vector3.forward;
-			return ray;
-		}
+		// Nothing is rendered, so a ray carries nothing: there are no colliders to hit.
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 	}
 
 	// There are no colliders in the stand-in: a ray hits nothing.
