@@ -106,4 +106,30 @@ public class RuleTests : Play
 		Assert.Equal(first, ClueMap());
 		Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", grid.SHA1Sum("abc"));
 	}
+
+	[Fact]
+	public void ADailyPuzzleBuildSeedsItsShuffleWithTheDate()
+	{
+		grid.BUILDTYPE = grid.BUILDWEBPLAYER;
+		grid.InitFeatures();
+
+		NewGame("Easy");
+
+		Assert.Equal(System.DateTime.Now.ToShortDateString(), grid.hashSeed);
+		Assert.True(grid.CheckIntegrity(GridClass.NUMBER_KEY));
+	}
+
+	[Fact]
+	public void ARegisteredCopyShowsTheProLicenceInAbout()
+	{
+		PastTutorial();
+		GridClass.isRegistered = true;
+
+		Do("click About", "look");
+
+		Assert.True(GridClass.fullVersion);
+		Assert.Contains(GUI.drawn, c => c.text == "logoProAbout");
+		Assert.Contains(GUI.drawn, c => c.text.Contains("Pro Version - Unlimited Puzzles"));
+		Assert.True(Shows("Gift Now    ;)"));
+	}
 }
