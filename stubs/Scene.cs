@@ -473,6 +473,10 @@ namespace UnityEngine
 		// An empty scene at time zero.
 		public static void Reset()
 		{
+			foreach (GameObject g in objects)
+			{
+				Object.Destroy(g);
+			}
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
