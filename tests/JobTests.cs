@@ -6,26 +6,6 @@ public class JobTests : Play
 {
 	const string Menu = "click Real Sudoku3D Lite";
 
-	int Hidden()
-	{
-		int hidden = 0;
-		foreach (CubeClass c in grid.GridArray)
-		{
-			hidden += c != null && !c.isVisible ? 1 : 0;
-		}
-		return hidden;
-	}
-
-	int Numbers()
-	{
-		int numbers = 0;
-		foreach (CubeClass c in grid.GridArray)
-		{
-			numbers += c != null && c.number > 0 ? 1 : 0;
-		}
-		return numbers;
-	}
-
 	[Fact]
 	public void TutorialShowsOnceStepsThroughItsFramesAndReopensFromHelp()
 	{
@@ -64,7 +44,7 @@ public class JobTests : Play
 	{
 		NewGame("Easy");
 
-		Assert.Equal(144, Numbers());
+		Assert.Equal(144, Count(c => c.number > 0));
 		Assert.True(Shows("9") && Shows("Hide Notes") && Shows("+") && ShowsWindow("Shortcuts"));
 		Assert.Equal("00:00:00", Clock());
 		Assert.False(ShowsWindow("Real Sudoku3D Lite"));
@@ -82,8 +62,8 @@ public class JobTests : Play
 		Do(Menu, "click Play Game", "click Easy Game");
 
 		Assert.NotEqual("stale", grid.hashSeed);
-		Assert.Equal(144, Numbers());
-		Assert.Equal(144, Clues());
+		Assert.Equal(144, Count(c => c.number > 0));
+		Assert.Equal(144, Count(c => c.isClue));
 		Assert.Null(GridClass.selectedCube);
 	}
 
@@ -146,7 +126,7 @@ public class JobTests : Play
 		Assert.False(clue.cubeSelected);
 		Assert.Null(GridClass.selectedCube);
 		Do("click 5");
-		Assert.Equal(144, Numbers());
+		Assert.Equal(144, Count(c => c.number > 0));
 	}
 
 	[Fact]
@@ -307,20 +287,20 @@ public class JobTests : Play
 	{
 		NewGame("Easy");
 		Do("click 53 508", "click 83 538", "click 113 568", "look"); // slice 1, level 2, face 3
-		Assert.Equal(729 - 8 * 8 * 8, Hidden());
+		Assert.Equal(729 - 8 * 8 * 8, Count(c => !c.isVisible));
 		Do("click +", "look");
-		Assert.Equal(0, Hidden());
+		Assert.Equal(0, Count(c => !c.isVisible));
 		Do("click S", "look");
-		Assert.Equal(729, Hidden());
+		Assert.Equal(729, Count(c => !c.isVisible));
 		Do("click L", "look");
-		Assert.Equal(0, Hidden());
+		Assert.Equal(0, Count(c => !c.isVisible));
 
 		Do("key v 4", "look");
-		Assert.Equal(81, Hidden());
+		Assert.Equal(81, Count(c => !c.isVisible));
 		Do("key x 0", "look");
-		Assert.Equal(729, Hidden());
+		Assert.Equal(729, Count(c => !c.isVisible));
 		Do("key escape", "look");
-		Assert.Equal(0, Hidden());
+		Assert.Equal(0, Count(c => !c.isVisible));
 	}
 
 	[Fact]

@@ -128,16 +128,13 @@ public abstract class Play
 		return map;
 	}
 
-	protected int Clues()
+	protected int Count(Predicate<CubeClass> which)
 	{
-		int clues = 0;
+		int count = 0;
 		foreach (CubeClass c in grid.GridArray)
 		{
-			if (c != null && c.isClue)
-			{
-				clues++;
-			}
+			count += c != null && which(c) ? 1 : 0;
 		}
-		return clues;
+		return count;
 	}
 }

@@ -15,7 +15,7 @@ public class RuleTests : Play
 		NewGame(level);
 
 		Assert.True(GridClass.doGame);
-		Assert.Equal(clues, Clues());
+		Assert.Equal(clues, Count(c => c.isClue));
 		Assert.True(grid.CheckIntegrity(GridClass.NUMBER_KEY));
 		Assert.Equal(clues, GridClass.numberCorrectCount);
 	}
