@@ -19,9 +19,12 @@ public class JobTests : Play
 		Do("click closeButton");
 		Assert.False(ShowsWindow("Game Tutorial"));
 		Assert.True(ShowsWindow("Real Sudoku3D Lite"));
+		Assert.False(GUIClass.Contains(new Vector2(500, 300)));
 
 		Do("click Help", "click Tutorial");
 		Assert.True(Shows("tutorialImage1Lite"));
+		PastTutorial();
+		Assert.False(GUIClass.Contains(new Vector2(200, 180)));
 	}
 
 	[Fact]
@@ -31,12 +34,25 @@ public class JobTests : Play
 		Do("click Settings", "click Help");
 		Assert.True(ShowsWindow("Help"));
 		Assert.False(ShowsWindow("Settings"));
+		Do("click Help");
+		Assert.False(GUIClass.Contains(new Vector2(200, 180)));
+		Do("click Settings", "click Help");
 
 		Do(Menu);
 		Assert.False(ShowsWindow("Real Sudoku3D Lite"));
 		Do(Menu);
 		Assert.True(ShowsWindow("Real Sudoku3D Lite"));
 		Assert.False(ShowsWindow("Help"));
+
+		// A window closed with the menu no longer takes the touches on its place.
+		foreach (string button in new string[] { "Play Game", "Settings", "Help", "More Games", "Rate", "About" })
+		{
+			Do("click " + button);
+			Rect window = GUI.drawn.FindLast(c => c.kind == "Window").rect;
+			Do(Menu);
+			Assert.False(GUIClass.Contains(new Vector2(window.x + 1, window.y + 1)), button);
+			Do(Menu);
+		}
 	}
 
 	[Fact]
@@ -269,6 +285,7 @@ public class JobTests : Play
 
 		Do("click pauseButton", "wait 5");
 		Assert.False(ShowsWindow("Game Paused"));
+		Assert.False(GUIClass.Contains(new Vector2(500, 300)));
 		Assert.Equal("00:01:10", Clock());
 	}
 

@@ -434,6 +434,12 @@ public class GUIClass : MonoBehaviour
 			doShowAboutGame = false;
 			doShowUpSell = false;
 			SetGUIRectVisibility (GUIRECTMAINMENUWINDOW, mainMenuWindowRect, false);
+			SetGUIRectVisibility (GUIRECTPLAYWINDOW, playWindowRect, false);
+			SetGUIRectVisibility (GUIRECTSETTINGSWINDOW, settingsWindowRect, false);
+			SetGUIRectVisibility (GUIRECTHELPWINDOW, helpWindowRect, false);
+			SetGUIRectVisibility (GUIRECTMOREWINDOW, moreWindowRect, false);
+			SetGUIRectVisibility (GUIRECTRATEWINDOW, rateWindowRect, false);
+			SetGUIRectVisibility (GUIRECTABOUTWINDOW, aboutGameWindowRect, false);
 		}
 	}
 
@@ -489,6 +495,8 @@ public class GUIClass : MonoBehaviour
 			doShowMarketing = false;
 			doShowRegistration = false;
 			InputHelp ();
+		} else {
+			SetGUIRectVisibility (GUIRECTHELPWINDOW, helpWindowRect, false);
 		}
 		if (GridClass.isRegistered) {
 			buyNowButtonText = "Gift Now    ;)";
@@ -1704,6 +1712,8 @@ public class GUIClass : MonoBehaviour
 		}
 		if (doShowTutorial) {
 			InputTutorial ();
+		} else {
+			SetGUIRectVisibility (GUIRECTTUTORIALWINDOW, tutorialWindowRect, false);
 		}
 		if (doShowUpSell) {
 			ShowUpSell ();
@@ -1729,6 +1739,8 @@ public class GUIClass : MonoBehaviour
 			}
 			if (GridClass.gamePaused && !GridClass.gameWon) {
 				ShowGamePaused ();
+			} else {
+				SetGUIRectVisibility (GUIRECTPAUSEWINDOW, pauseWindowRect, false);
 			}
 		}
 	}
