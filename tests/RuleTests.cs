@@ -133,3 +133,66 @@ public class RuleTests : Play
 		Assert.True(Shows("Gift Now    ;)"));
 	}
 }
+
+// The generators that no menu starts yet, run on the grid the game builds.
+public class GeneratorTests : Play
+{
+	// Runs a generator on another thread, so that a hang fails the test instead of stopping the run.
+	static bool Ends(System.Action generate)
+	{
+		return System.Threading.Tasks.Task.Run(generate).Wait(System.TimeSpan.FromSeconds(20));
+	}
+
+	// On a 4×4×4 corner of the grid, where this seed backs up twice before the grid is complete.
+	[Fact]
+	public void TheRecursiveGeneratorFillsTheGridWithNoNumberTwiceOnALine()
+	{
+		bool generated = false;
+		NewGame("Easy");
+		GridClass.n = 4;
+		Random.seed = 7;
+
+		Assert.True(Ends(() => generated = grid.GeneratePuzzleRecursive(1, 1, 1)));
+
+		Assert.True(generated);
+		for (int a = 1; a <= 4; a++)
+		{
+			for (int b = 1; b <= 4; b++)
+			{
+				Assert.Equal(15, Line(c => Cube(a, b, c)) & Line(c => Cube(a, c, b)) & Line(c => Cube(c, a, b)));
+			}
+		}
+	}
+
+	// Three patterns in a row on one grid: the first seed's draws redraw a row 3 already copied from row 1, the later patterns start from the earlier one's sharing.
+	[Fact]
+	public void FacetRowsMarkedSharedHoldTheSameSlopes()
+	{
+		grid.facetSlope = new int[10];
+		foreach (int seed in new int[] { 3, 4, 10 })
+		{
+			Random.seed = seed;
+			Assert.True(Ends(grid.GenerateFacetGroupPatterns));
+
+			string slopes = string.Join("", grid.facetSlope);
+			string row1 = slopes.Substring(1, 3), row2 = slopes.Substring(4, 3), row3 = slopes.Substring(7, 3);
+			Assert.True(!grid.shareFace1FacetRowPattern1_2 || row1 == row2);
+			Assert.True(!grid.shareFace1FacetRowPattern1_3 || row1 == row3);
+			Assert.True(!grid.shareFace1FacetRowPattern2_3 || row2 == row3);
+			Assert.Equal(row1 == row2, grid.facetSlopesSharedRow1_2);
+			Assert.Equal(row1 == row3, grid.facetSlopesSharedRow1_3);
+			Assert.Equal(row2 == row3, grid.facetSlopesSharedRow2_3);
+		}
+	}
+
+	// The numbers 1 to 4 along one line, as bits.
+	static int Line(System.Func<int, CubeClass> cube)
+	{
+		int bits = 0;
+		for (int c = 1; c <= 4; c++)
+		{
+			bits |= 1 << (cube(c).numberKey - 1);
+		}
+		return bits;
+	}
+}

@@ -508,8 +508,10 @@ public partial class GridClass : MonoBehaviour
 				while( !triedNumber ){ // Find a random number that this cell hasn't tried yet
 					childActual = GridArray[face, level, slice];
 					child = childActual.gameObject;
+					if( Array.IndexOf(tried, 0, 1) < 0 ) // Every number was tried in this cell; back up so the previous cell tries another.
+						return(false);
 					num = UnityEngine.Random.Range(1, n+1);
-					if( childActual.tried[num] == 0 ){
+					if( tried[num] == 0 ){
 						triedNumber = true;
 						foundNumberCell = true;
 						Debug.Log("Grid.GeneratePuzzleRecursive(" + face + ", " + level + ", " + slice + ") try: " + num);
@@ -522,7 +524,7 @@ public partial class GridClass : MonoBehaviour
 						childActualBlock = GridArray[face, level, s];
 						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
-							childActual.tried[num] = num;
+							tried[num] = num;
 							triedNumber = false;
 							foundNumberCell = false;
 						}
@@ -534,7 +536,7 @@ public partial class GridClass : MonoBehaviour
 						childActualBlock = GridArray[face, l, slice];
 						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
-							childActual.tried[num] = num;
+							tried[num] = num;
 							triedNumber = false;
 							foundNumberCell = false;
 						}
@@ -546,7 +548,7 @@ public partial class GridClass : MonoBehaviour
 						childActualBlock = GridArray[f, level, slice];
 						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
-							childActual.tried[num] = num;
+							tried[num] = num;
 							triedNumber = false;
 							foundNumberCell = false;
 						}
@@ -554,7 +556,7 @@ public partial class GridClass : MonoBehaviour
 				}
 
 				if( foundNumberCell ){
-					childActual.tried[num] = num; //overall we don't want it to be able to retry this number
+					tried[num] = num; //overall we don't want it to be able to retry this number
 					childActual.tried[0] = num; //we also don't want it to be overwritten in a reset function
 					childActual.numberKey = num;
 					Debug.Log("Grid.GeneratePuzzleRecursive(" + face + ", " + level + ", " + slice + ") try: " + num + " SUCCEEDED");
@@ -562,13 +564,16 @@ public partial class GridClass : MonoBehaviour
 				
 			} // Find a cell in the grid to put the number
 			
+			f = face; l = level; s = 1;
 			if(slice < n)
 				s = slice+1;
 			else if( level < n )
 				l = level+1;
-			else if( face < n )
+			else if( face < n ){
 				f = face+1;
-			else break; // No next cell; stop with failure.
+				l = 1;
+			}
+			else return(true); // No next cell; the grid is complete.
 			
 			if( GeneratePuzzleRecursive(f, l, s) ){
 				foundNumberKey = true;
@@ -576,6 +581,8 @@ public partial class GridClass : MonoBehaviour
 			}
 			else{
 				foundNumberKey = false;
+				triedNumber = false; // try another number in this cell
+				foundNumberCell = false;
 				Debug.Log("Recursive Grid.GeneratePuzzleRecursive(" + f + ", " + l + ", " + s + ") FAILED");
 			}
 

@@ -301,6 +301,11 @@ public partial class GridClass : MonoBehaviour
 
 
 		finished = false;
+		// A new pattern shares nothing until it is decided below.
+		shareFacePattern1_4 = shareFacePattern1_7 = shareFacePattern4_7 = false;
+		shareFace1FacetRowPattern1_2 = shareFace1FacetRowPattern1_3 = shareFace1FacetRowPattern2_3 = false;
+		shareFace4FacetRowPattern1_2 = shareFace4FacetRowPattern1_3 = shareFace4FacetRowPattern2_3 = false;
+		shareFace7FacetRowPattern1_2 = shareFace7FacetRowPattern1_3 = shareFace7FacetRowPattern2_3 = false;
 		// Face patterns for multiple faces should be the same, if not then determine here.
 		while (!finished)
 		{
@@ -369,16 +374,17 @@ public partial class GridClass : MonoBehaviour
 
 			// Check again if row3 should be the same as row2.
 			// If row1 equals row2 and row1 equals row3, then we know that rows 2 and rows 3 should also be the same, otherwise decide by coin-toss.
+			// A row3 cloned from row1 alone stays as it is.
 			testRandom = UnityEngine.Random.Range(0, 2);
 			// should clone?
-			if (shareFace1FacetRowPattern1_2 && shareFace1FacetRowPattern1_3 || testRandom > 0)
+			if (shareFace1FacetRowPattern1_2 && shareFace1FacetRowPattern1_3 || !shareFace1FacetRowPattern1_3 && testRandom > 0)
 			{
 				shareFace1FacetRowPattern2_3 = true;
 				finished = true;
 				for (face = 7 ; face <= nSqrt+nSqrt+nSqrt; face ++)
 					facetSlope[face]= facetSlope[(int)(face-nSqrt)];
 			}
-			else
+			else if (!shareFace1FacetRowPattern1_3)
 			{
 				for (face = 7 ; face <= nSqrt+nSqrt+nSqrt; face ++)
 					facetSlope[face] = UnityEngine.Random.Range(0, 2);				
@@ -394,6 +400,7 @@ public partial class GridClass : MonoBehaviour
 		
 		// See if there are any slopes that match this.
 		facetSlopesSharedCount = 0;
+		facetSlopesSharedRow1_2 = facetSlopesSharedRow1_3 = facetSlopesSharedRow2_3 = false;
 		if (row1 == row2)
 		{
 			facetSlopesSharedRow1_2 = true;
@@ -422,7 +429,7 @@ public partial class GridClass : MonoBehaviour
 		}
 		else
 		{
-			finished2 = false;
+			finished2 = (facetSlopesSharedCount == 0); // no two rows share their slopes, so there is no row pattern to share
 			
 			while (!finished2)
 			{
@@ -478,7 +485,7 @@ public partial class GridClass : MonoBehaviour
 		}
 		else
 		{
-			finished3 = false;
+			finished3 = (facetSlopesSharedCount == 0); // no two rows share their slopes, so there is no row pattern to share
 			while (!finished3)
 			{
 				
