@@ -185,6 +185,40 @@ public class GeneratorTests : Play
 		}
 	}
 
+	// Every other cube of the solved grid is set; the cube at the centre can hold only its own number. It gets it when it
+	// alone can (the facet checks count the cube itself), and when another cube of its 3×3×3 block could hold it too.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ProbabilitiesGiveACubeTheOneNumberLeftToIt(bool anotherCubeOfItsBlockIsOpen)
+	{
+		NewGame("Easy");
+		foreach (CubeClass c in grid.GridArray)
+		{
+			for (int i = 1; c != null && i <= 9; i++)
+			{
+				c.prob[i] = i == c.numberKey ? 1 : 0;
+				c.isDetermined = true;
+			}
+		}
+		CubeClass cube = Cube(5, 5, 5);
+		int number = cube.numberKey;
+		foreach (CubeClass open in anotherCubeOfItsBlockIsOpen ? new CubeClass[] { cube, Cube(5, 4, 4) } : new CubeClass[] { cube })
+		{
+			open.isDetermined = false;
+			for (int i = 1; i <= 9; i++)
+			{
+				open.prob[i] = 1 / 9f;
+			}
+		}
+
+		Assert.True(grid.GeneratePuzzleCubeProbabilities(5, 5, 5));
+
+		Assert.Equal(number, cube.numberKey);
+		Assert.Equal(number, cube.number);
+		Assert.True(cube.isDetermined);
+	}
+
 	// The numbers 1 to 4 along one line, as bits.
 	static int Line(System.Func<int, CubeClass> cube)
 	{

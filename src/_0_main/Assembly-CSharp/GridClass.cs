@@ -658,7 +658,7 @@ public partial class GridClass
 					{
 						if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 						else probability = 0;
-						if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+						if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 						if (cubeClass.prob[i] == 1) isDetermined = false;
 					}
 				}
@@ -682,7 +682,7 @@ public partial class GridClass
 						{
 							if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 							else probability = 0;
-							if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+							if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 							if (cubeClass.prob[i] == 1) isDetermined = false;
 						}
 					}
@@ -707,7 +707,7 @@ public partial class GridClass
 						{
 							if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 							else probability = 0;
-							if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+							if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 							if (cubeClass.prob[i] == 1) isDetermined = false;
 						}
 					}
@@ -723,7 +723,7 @@ public partial class GridClass
 							cubeClassUpdate = GridArray[face, l, s];
 							cube = cubeClassUpdate.gameObject;
 							
-							if (cubeClassUpdate.prob[i] == 1)
+							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
 								cubeClass.prob[i] = 0;
 							}
@@ -733,12 +733,13 @@ public partial class GridClass
 							{
 								if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 								else probability = 0;
-								if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+								if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 								if (cubeClass.prob[i] == 1) isDetermined = false;
 							}
 						}
 					}
 				}
+				numberSetBin[i] = 0;
 				
 				if (isDetermined)
 				{
@@ -749,7 +750,7 @@ public partial class GridClass
 							cubeClassUpdate = GridArray[f, level, s];
 							cube = cubeClassUpdate.gameObject;
 							
-							if (cubeClassUpdate.prob[i] == 1)
+							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
 								cubeClass.prob[i] = 0;
 							}
@@ -759,12 +760,13 @@ public partial class GridClass
 							{
 								if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 								else probability = 0;
-								if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+								if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 								if (cubeClass.prob[i] == 1) isDetermined = false;
 							}
 						}
 					}
 				}
+				numberSetBin[i] = 0;
 				
 				if (isDetermined)
 				{
@@ -775,7 +777,7 @@ public partial class GridClass
 							cubeClassUpdate = GridArray[f, l, slice];
 							cube = cubeClassUpdate.gameObject;
 							
-							if (cubeClassUpdate.prob[i] == 1)
+							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
 								cubeClass.prob[i] = 0;
 							}
@@ -785,7 +787,7 @@ public partial class GridClass
 							{
 								if (numberSetBin[i] > 0) probability = (1/(float)numberSetBin[i]);
 								else probability = 0;
-								if (probability > cubeClass.prob[((int)probability)]) cubeClass.prob[i] = probability;
+								if (probability > cubeClass.prob[i]) cubeClass.prob[i] = probability;
 								if (cubeClass.prob[i] == 1) isDetermined = false;
 							}
 						}
