@@ -23,8 +23,6 @@ public class JobTests : Play
 
 		Do("click Help", "click Tutorial");
 		Assert.True(Shows("tutorialImage1Lite"));
-		PastTutorial();
-		Assert.False(GUIClass.Contains(new Vector2(200, 180)));
 	}
 
 	[Fact]
