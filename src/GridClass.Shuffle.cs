@@ -27,7 +27,7 @@ public partial class GridClass : MonoBehaviour
             {
                 for(k = 1; k <= n; k++)
                 {
-                    tmpCube = (CubeClass )GridArray[i, j, k];
+                    tmpCube = GridArray[i, j, k];
                     if(tmpCube.isVisible && ((0 == tmpCube.number) && (1 == tmpCube.noteCount)))
                     {
                         // Scan notes for remaining candidate note
@@ -134,10 +134,10 @@ public partial class GridClass : MonoBehaviour
                                     val = 0;
                                     while(noteCells[val])
                                     {
-                                        val = (int)(UnityEngine.Random.Range (1, n + 1));
+                                        val = UnityEngine.Random.Range (1, n + 1);
                                     }
                                     noteCells[val] = true;
-                                    cube = (CubeClass )GridArray[startFace, startLevel, startSlice];
+                                    cube = GridArray[startFace, startLevel, startSlice];
                                     noErrors = CheckFit (val, startFace, startLevel, startSlice, isSuccessful, NUMBER_KEY);
                                     if(noErrors)
                                     {
@@ -146,7 +146,7 @@ public partial class GridClass : MonoBehaviour
                                     }
                                     else
                                     {
-                                        Debug.LogError ("GeneratePuzzleDeterministically: ERROR: Failed to find fit on " + Convert.ToString ("first facet of first face!"));
+                                        Debug.LogError ("GeneratePuzzleDeterministically: ERROR: Failed to find fit on first facet of first face!");
                                     }
                                 }
                             }
@@ -232,7 +232,7 @@ public partial class GridClass : MonoBehaviour
                                 TransformLine (fromFaceStart, fromLevelStart, fromSliceStart, fromFaceEnd, fromLevelEnd, fromSliceEnd, toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, checkFit);
 
                                 // NOTE: This line is rotated along a level axis
-                                dirn = (int) (NEGATIVE);
+                                dirn = NEGATIVE;
                                 checkFit = true;
 
                                 RotateLine (toFaceStart, toLevelStart, toSliceStart, toFaceEnd, toLevelEnd, toSliceEnd, dirn, checkFit);
@@ -282,12 +282,12 @@ public partial class GridClass : MonoBehaviour
         int  toFaceIndex = 0;
         int  toLevelIndex = 0;
         int  toSliceIndex = 0;
-        int  fromDirection = (int) (NONE);
-        int  toDirection = (int) (NONE);
-        int  fromDirection2 = (int) (NONE);
-        int  toDirection2 = (int) (NONE);
-        int  scalarFrom = (int) (NONE);
-        int  scalarTo = (int) (NONE);
+        int  fromDirection = NONE;
+        int  toDirection = NONE;
+        int  fromDirection2 = NONE;
+        int  toDirection2 = NONE;
+        int  scalarFrom = NONE;
+        int  scalarTo = NONE;
         int  incrementer = 0;
         CubeClass  fromCube = null;
         CubeClass  toCube = null;
@@ -298,160 +298,160 @@ public partial class GridClass : MonoBehaviour
         if(fromFaceStart != fromFaceEnd)
         {
             // Face twist
-            fromDirection = (int) (FILE);
+            fromDirection = FILE;
             if(fromFaceStart < fromFaceEnd)
             {
-                fromDirection2 = (int) (IN);
-                scalarFrom = (int) (POSITIVE);
-                incrementer = (int) (1 + fromFaceEnd - fromFaceStart);
+                fromDirection2 = IN;
+                scalarFrom = POSITIVE;
+                incrementer = 1 + fromFaceEnd - fromFaceStart;
             }
             else
             {
-                fromDirection2 = (int) (OUT);
-                scalarFrom = (int) (NEGATIVE);
-                incrementer = (int) (1 + fromFaceStart - fromFaceEnd);
+                fromDirection2 = OUT;
+                scalarFrom = NEGATIVE;
+                incrementer = 1 + fromFaceStart - fromFaceEnd;
             }
         }
         else if(fromLevelStart != fromLevelEnd)
         {
             // Level twist
-            fromDirection = (int) (COLUMN);
+            fromDirection = COLUMN;
             if(fromLevelStart < fromLevelEnd)
             {
-                fromDirection2 = (int) (DOWN);
-                scalarFrom = (int) (POSITIVE);
-                incrementer = (int) (1 + fromLevelEnd - fromLevelStart);
+                fromDirection2 = DOWN;
+                scalarFrom = POSITIVE;
+                incrementer = 1 + fromLevelEnd - fromLevelStart;
             }
             else
             {
-                fromDirection2 = (int) (UP);
-                scalarFrom = (int) (NEGATIVE);
-                incrementer = (int) (1 + fromLevelStart - fromLevelEnd);
+                fromDirection2 = UP;
+                scalarFrom = NEGATIVE;
+                incrementer = 1 + fromLevelStart - fromLevelEnd;
             }
         }
         else if(fromSliceStart != fromSliceEnd)
         {
             // Slice twist
-            fromDirection = (int) (ROW);
+            fromDirection = ROW;
             if(fromSliceStart < fromSliceEnd)
             {
-                fromDirection2 = (int) (RIGHT);
-                scalarFrom = (int) (POSITIVE);
-                incrementer = (int) (1 + fromSliceEnd - fromSliceStart);
+                fromDirection2 = RIGHT;
+                scalarFrom = POSITIVE;
+                incrementer = 1 + fromSliceEnd - fromSliceStart;
             }
             else
             {
-                fromDirection2 = (int) (LEFT);
-                scalarFrom = (int) (NEGATIVE);
-                incrementer = (int) (1 + fromSliceStart - fromSliceEnd);
+                fromDirection2 = LEFT;
+                scalarFrom = NEGATIVE;
+                incrementer = 1 + fromSliceStart - fromSliceEnd;
             }
         }
 
         if(toFaceStart != toFaceEnd)
         {
             // Face twist
-            toDirection = (int) (FILE);
+            toDirection = FILE;
             if(toFaceStart < toFaceEnd)
             {
-                toDirection2 = (int) (IN);
-                scalarTo = (int) (POSITIVE);
+                toDirection2 = IN;
+                scalarTo = POSITIVE;
             }
             else
             {
-                toDirection2 = (int) (OUT);
-                scalarTo = (int) (NEGATIVE);
+                toDirection2 = OUT;
+                scalarTo = NEGATIVE;
             }
         }
         else if(toLevelStart != toLevelEnd)
         {
             // Level twist
-            toDirection = (int) (COLUMN);
+            toDirection = COLUMN;
             if(toLevelStart < toLevelEnd)
             {
-                toDirection2 = (int) (DOWN);
-                scalarTo = (int) (POSITIVE);
+                toDirection2 = DOWN;
+                scalarTo = POSITIVE;
             }
             else
             {
-                toDirection2 = (int) (UP);
-                scalarTo = (int) (NEGATIVE);
+                toDirection2 = UP;
+                scalarTo = NEGATIVE;
             }
         }
         else if(toSliceStart != toSliceEnd)
         {
             // Slice twist
-            toDirection = (int) (ROW);
+            toDirection = ROW;
             if(toSliceStart < toSliceEnd)
             {
-                toDirection2 = (int) (RIGHT);
-                scalarTo = (int) (POSITIVE);
+                toDirection2 = RIGHT;
+                scalarTo = POSITIVE;
             }
             else
             {
-                toDirection2 = (int) (LEFT);
-                scalarTo = (int) (NEGATIVE);
+                toDirection2 = LEFT;
+                scalarTo = NEGATIVE;
             }
         }
 
-        fromFaceIndex = (int) fromFaceStart;
-        fromLevelIndex = (int) fromLevelStart;
-        fromSliceIndex = (int) fromSliceStart;
-        toFaceIndex = (int) toFaceStart;
-        toLevelIndex = (int) toLevelStart;
-        toSliceIndex = (int) toSliceStart;
+        fromFaceIndex = fromFaceStart;
+        fromLevelIndex = fromLevelStart;
+        fromSliceIndex = fromSliceStart;
+        toFaceIndex = toFaceStart;
+        toLevelIndex = toLevelStart;
+        toSliceIndex = toSliceStart;
 
         for(i = 0; i < incrementer; i++)
         {
             if(scalarFrom == POSITIVE)
             {
-                scalarIncrementerFrom = (int) (i);
+                scalarIncrementerFrom = i;
             }
             else
             {
-                scalarIncrementerFrom = (int) (-i);
+                scalarIncrementerFrom = -i;
             }
 
             if(scalarTo == POSITIVE)
             {
-                scalarIncrementerTo = (int) (i);
+                scalarIncrementerTo = i;
             }
             else
             {
-                scalarIncrementerTo = (int) (-i);
+                scalarIncrementerTo = -i;
             }
 
             if(fromDirection == ROW)
             {
-                fromSliceIndex = (int) (fromSliceStart + scalarIncrementerFrom);
+                fromSliceIndex = fromSliceStart + scalarIncrementerFrom;
             }
 
             if(fromDirection == COLUMN)
             {
-                fromLevelIndex = (int) (fromLevelStart + scalarIncrementerFrom);
+                fromLevelIndex = fromLevelStart + scalarIncrementerFrom;
             }
 
             if(fromDirection == FILE)
             {
-                fromFaceIndex = (int) (fromFaceStart + scalarIncrementerFrom);
+                fromFaceIndex = fromFaceStart + scalarIncrementerFrom;
             }
 
             if(toDirection == ROW)
             {
-                toSliceIndex = (int) (toSliceStart + scalarIncrementerTo);
+                toSliceIndex = toSliceStart + scalarIncrementerTo;
             }
 
             if(toDirection == COLUMN)
             {
-                toLevelIndex = (int) (toLevelStart + scalarIncrementerTo);
+                toLevelIndex = toLevelStart + scalarIncrementerTo;
             }
 
             if(toDirection == FILE)
             {
-                toFaceIndex = (int) (toFaceStart + scalarIncrementerTo);
+                toFaceIndex = toFaceStart + scalarIncrementerTo;
             }
 
-            fromCube = ((CubeClass )GridArray[fromFaceIndex, fromLevelIndex, fromSliceIndex]);
-            toCube = ((CubeClass )GridArray[toFaceIndex, toLevelIndex, toSliceIndex]);
+            fromCube = GridArray[fromFaceIndex, fromLevelIndex, fromSliceIndex];
+            toCube = GridArray[toFaceIndex, toLevelIndex, toSliceIndex];
 
             if(!checkFit || ( CheckFit (fromCube.numberKey, toFaceIndex, toLevelIndex, toSliceIndex, checkFit2, NUMBER_KEY)))
             {
@@ -481,85 +481,85 @@ public partial class GridClass : MonoBehaviour
 
         if(faceStart != faceEnd)
         {
-            LINETYPE = (int) (FILE);
+            LINETYPE = FILE;
             num_iterations = 1 + faceEnd - faceStart;
         }
         else if(levelStart != levelEnd)
         {
-            LINETYPE = (int) (COLUMN);
+            LINETYPE = COLUMN;
             num_iterations = 1 + levelEnd - levelStart;
         }
         else if(sliceStart != sliceEnd)
         {
-            LINETYPE = (int) (ROW);
+            LINETYPE = ROW;
             num_iterations = 1 + sliceEnd - sliceStart;
         }
 
         // Save previous numbers into array
         transferCubeNum = new int[num_iterations + 1];
 
-        faceIndex = (int) faceStart;
-        levelIndex = (int) levelStart;
-        sliceIndex = (int) sliceStart;
+        faceIndex = faceStart;
+        levelIndex = levelStart;
+        sliceIndex = sliceStart;
 
         for(i = 0; i < num_iterations; i++)
         {
             if(LINETYPE == ROW)
             {
-                sliceIndex = (int) ((int)sliceStart + i);
+                sliceIndex = sliceStart + i;
             }
 
             if(LINETYPE == COLUMN)
             {
-                levelIndex = (int) ((int) levelStart + i);
+                levelIndex = levelStart + i;
             }
 
             if(LINETYPE == FILE)
             {
-                faceIndex = (int) ((int) faceStart + i);
+                faceIndex = faceStart + i;
             }
 
-            CubeClass  tmpCube = (CubeClass )((GridArray)[faceIndex, levelIndex, sliceIndex]);
-            transferCubeNum[i + 1] = (int) ((int) tmpCube.numberKey);
-            tmpCube.numberKey = (int) 0;
+            CubeClass  tmpCube = GridArray[faceIndex, levelIndex, sliceIndex];
+            transferCubeNum[i + 1] = tmpCube.numberKey;
+            tmpCube.numberKey = 0;
             tmpCube.SetNumber (0);
         }
 
         if(direction == POSITIVE)
         {
-            scalar = (int) (-1);
+            scalar = -1;
         }
         else if(direction == NEGATIVE)
         {
-            scalar = (int) (1);
+            scalar = 1;
         }
 
         for(i = 0; i < num_iterations; i++)
         {
             if(LINETYPE == ROW)
             {
-                sliceIndex = (int) ((int) sliceStart + i);
+                sliceIndex = sliceStart + i;
             }
 
             if(LINETYPE == COLUMN)
             {
-                levelIndex = (int) ((int) levelStart + i);
+                levelIndex = levelStart + i;
             }
 
             if(LINETYPE == FILE)
             {
-                faceIndex = (int) ((int) faceStart + i);
+                faceIndex = faceStart + i;
             }
 
-            toCube = (CubeClass )((GridArray)[faceIndex, levelIndex, sliceIndex]);
-            int  iN = (int) (i + 1);
+            toCube = GridArray[faceIndex, levelIndex, sliceIndex];
+            int  iN = i + 1;
             if((iN + scalar) > num_iterations)
             {
-                iN = (int) (0); // Avoid error when cycling 'up' from final array index
+                iN = 0; // Avoid error when cycling 'up' from final array index
             }
             else if((iN + scalar) < 1)
             {
-                iN = (int) (num_iterations + 1); // Avoid error when cycling 'down' from first index and wrapping around to LAST
+                iN = num_iterations + 1; // Avoid error when cycling 'down' from first index and wrapping around to LAST
             }
 
             if(!checkFit || ( CheckFit (transferCubeNum[iN + scalar], faceIndex, levelIndex, sliceIndex, checkFit2, NUMBER_KEY)))
@@ -603,7 +603,7 @@ public partial class GridClass : MonoBehaviour
         ShuffleStep  newElement = null;
 
         // NOTE: each step needs 1.5 bytes of hash characters- must be a multiple of 3
-        hashSteps = (int) (Mathf.Floor ((float)((times * 3) / 40)) + 1);
+        hashSteps = (int) (Mathf.Floor ((times * 3) / 40) + 1);
 
         if(shuffleType == SHUFFLEDATE)
         {
@@ -638,7 +638,7 @@ public partial class GridClass : MonoBehaviour
 
         for(i = 1; i < ((times * 3) + 1); i += 3)
         {
-            tmpC = ((char)fullhash[i - 1]);
+            tmpC = fullhash[i - 1];
             tmpA = (int) (tmpC);
             if(('0' <= tmpC) && (tmpC <= '9'))
             {
@@ -649,10 +649,10 @@ public partial class GridClass : MonoBehaviour
                 tmpA -= HEXTOINT;
                 tmpA += 10;
             }
-            tmpA = (int) (tmpA % implemented);
+            tmpA = tmpA % implemented;
             tmpA++;
 
-            tmpD = ((char)fullhash[i + 0]);
+            tmpD = fullhash[i + 0];
             tmpB = (int) (tmpD);
             if(('0' <= tmpD) && (tmpD <= '9'))
             {
@@ -665,14 +665,14 @@ public partial class GridClass : MonoBehaviour
             }
             if(tmpA <= 4)
             {
-                tmpB = (int) (tmpB % 9);
+                tmpB = tmpB % 9;
             }
             else
             {
-                tmpB = (int) (tmpB % 3);
+                tmpB = tmpB % 3;
             }
             tmpB++;
-            tmpE = ((char)fullhash[i + 1]);
+            tmpE = fullhash[i + 1];
             tmpY = (int) (tmpE);
             if(('0' <= tmpE) && (tmpE <= '9'))
             {
@@ -685,11 +685,11 @@ public partial class GridClass : MonoBehaviour
             }
             if(tmpA <= 4)
             {
-                tmpY = (int) (tmpY % 9);
+                tmpY = tmpY % 9;
             }
             else
             {
-                tmpY = (int) (tmpY % 3);
+                tmpY = tmpY % 3;
             }
             tmpY++;
             switch (tmpA)
@@ -704,23 +704,23 @@ public partial class GridClass : MonoBehaviour
                     int tmpLowerBound, tmpUpperBound;
                     if(tmpB <= nSqrt)
                     {
-                        tmpLowerBound = (int) ((int) 1);
-                        tmpUpperBound = (int) ((int) nSqrt);
+                        tmpLowerBound = 1;
+                        tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
                         tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = (int) (tmpB + 1);
+                            tmpY = tmpB + 1;
                         }
                         else
                         {
-                            tmpY = (int) (tmpLowerBound);
+                            tmpY = tmpLowerBound;
                         }
                     }
                     break;
@@ -728,23 +728,23 @@ public partial class GridClass : MonoBehaviour
                     // In terms of which slice is shuffled with which
                     if(tmpB <= nSqrt)
                     {
-                        tmpLowerBound = (int) (1);
-                        tmpUpperBound = (int) (nSqrt);
+                        tmpLowerBound = 1;
+                        tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
                         tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = (int) (tmpB + 1);
+                            tmpY = tmpB + 1;
                         }
                         else
                         {
-                            tmpY = (int) (tmpLowerBound);
+                            tmpY = tmpLowerBound;
                         }
                     }
                     break;
@@ -752,33 +752,31 @@ public partial class GridClass : MonoBehaviour
                     // In terms of which slice is shuffled with which
                     if(tmpB <= nSqrt)
                     {
-                        tmpLowerBound = (int) ((int) 1);
-                        tmpUpperBound = (int) ((int) nSqrt);
+                        tmpLowerBound = 1;
+                        tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
                         tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == (int) ((int) tmpB) || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == (int) (tmpLowerBound + 1)) // are we at the edge of range?
+                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = (int) (tmpB + 1);
+                            tmpY = tmpB + 1;
                         }
                         else
                         {
-                            tmpY = (int) (tmpLowerBound);
+                            tmpY = tmpLowerBound;
                         }
                     }
                     break;
                 case 5:
                     // NOTE: Assumes SOURCE and TARGET WILL INTERACT AT THE SAME FACE/LEVEL/SLICE LOCATION
                     int beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    int end = (int) (beg + nSqrt - 1);
                     int tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    int tmpD1 = (int) (tmpC1 + nSqrt - 1);
-                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    if(tmpY == tmpB) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
@@ -786,18 +784,16 @@ public partial class GridClass : MonoBehaviour
                         }
                         else
                         {
-                            tmpY = (int) (1);
+                            tmpY = 1;
                         }
                     }
-                    tmpB = (int) ((int) beg);
-                    tmpY = (int) ((int) tmpC1);
+                    tmpB = beg;
+                    tmpY = tmpC1;
                     break;
                 case 6:
                     beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    end = (int) (beg + nSqrt - 1);
                     tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    tmpD1 = (int) (tmpC1 + nSqrt - 1);
-                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    if(tmpY == tmpB) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
@@ -805,18 +801,16 @@ public partial class GridClass : MonoBehaviour
                         }
                         else
                         {
-                            tmpY = (int) (1);
+                            tmpY = 1;
                         }
                     }
-                    tmpB = (int) ((int) beg);
-                    tmpY = (int) ((int) tmpC1);
+                    tmpB = beg;
+                    tmpY = tmpC1;
                     break;
                 case 7:
                     beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    end = (int) (beg + nSqrt - 1);
                     tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    tmpD1 = (int) (tmpC1 + nSqrt - 1);
-                    if(tmpY == (int) ((int) tmpB)) // is target is in range?
+                    if(tmpY == tmpB) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
@@ -824,11 +818,11 @@ public partial class GridClass : MonoBehaviour
                         }
                         else
                         {
-                            tmpY = (int) (1);
+                            tmpY = 1;
                         }
                     }
-                    tmpB = (int) ((int) beg);
-                    tmpY = (int) ((int) tmpC1);
+                    tmpB = beg;
+                    tmpY = tmpC1;
                     break;
                 default:
                     break;
@@ -836,7 +830,7 @@ public partial class GridClass : MonoBehaviour
 
             newElement = new ShuffleStep (tmpA, tmpB, tmpY);
 
-            shuffle[(int)((i + 2) / 3)] = newElement;
+            shuffle[(i + 2) / 3] = newElement;
         }
     }
 
@@ -941,7 +935,7 @@ public partial class GridClass : MonoBehaviour
             {
                 for(k = 1; k <= n; k ++)
                 {
-                    tmpCube = (CubeClass )((GridArray)[i, j, k]);
+                    tmpCube = GridArray[i, j, k];
                     if(tmpCube.numberKey == numA)
                     {
                         if(tmpCube.isClue)
@@ -986,13 +980,13 @@ public partial class GridClass : MonoBehaviour
         {
             for(j = 1; j <= n; j += 1)
             {
-                tmpCubeA = (CubeClass )((GridArray)[i, j, sliceA]); // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
-                tmpCubeB = (CubeClass )((GridArray)[i, j, sliceB]);
+                tmpCubeA = GridArray[i, j, sliceA]; // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                tmpCubeB = GridArray[i, j, sliceB];
 
-                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                tmpNumKeyB = tmpCubeB.numberKey;
+                tmpNumKeyA = tmpCubeA.numberKey;
+                tempCubeAHadClue = tmpCubeA.isClue;
+                tempCubeBHadClue = tmpCubeB.isClue;
 
                 // Un-fix the GREEN insides (otherwise not updating)
                 if(tempCubeAHadClue)
@@ -1043,13 +1037,13 @@ public partial class GridClass : MonoBehaviour
         {
             for(j = 1; j <= n; j += 1)
             {
-                tmpCubeA = (CubeClass )((GridArray)[i, levelA, j]); // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
-                tmpCubeB = (CubeClass )((GridArray)[i, levelB, j]);
+                tmpCubeA = GridArray[i, levelA, j]; // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
+                tmpCubeB = GridArray[i, levelB, j];
 
-                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                tmpNumKeyB = tmpCubeB.numberKey;
+                tmpNumKeyA = tmpCubeA.numberKey;
+                tempCubeAHadClue = tmpCubeA.isClue;
+                tempCubeBHadClue = tmpCubeB.isClue;
 
                 // Un-fix the GREEN insides (otherwise not updating)
                 if(tempCubeAHadClue)
@@ -1100,13 +1094,13 @@ public partial class GridClass : MonoBehaviour
         {
             for(j = 1; j <= n; j += 1)
             {
-                tmpCubeA = (CubeClass )((GridArray)[faceA, i, j]); // NOTE: Compare to ShuffleGridSlices, which only differes in GridArray indices
-                tmpCubeB = (CubeClass )((GridArray)[faceB, i, j]);
+                tmpCubeA = GridArray[faceA, i, j]; // NOTE: Compare to ShuffleGridSlices, which only differes in GridArray indices
+                tmpCubeB = GridArray[faceB, i, j];
 
-                tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                tmpNumKeyB = tmpCubeB.numberKey;
+                tmpNumKeyA = tmpCubeA.numberKey;
+                tempCubeAHadClue = tmpCubeA.isClue;
+                tempCubeBHadClue = tmpCubeB.isClue;
 
                 // Un-fix the GREEN insides (otherwise not updating)
                 if(tempCubeAHadClue)
@@ -1161,13 +1155,13 @@ public partial class GridClass : MonoBehaviour
                 for(j = 1; j <= n; j += 1)
                 {
                     // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
-                    tmpCubeA = (CubeClass )((GridArray)[i, j, sliceA + offset]);
-                    tmpCubeB = (CubeClass )((GridArray)[i, j, sliceB + offset]);
+                    tmpCubeA = GridArray[i, j, sliceA + offset];
+                    tmpCubeB = GridArray[i, j, sliceB + offset];
 
-                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                    tmpNumKeyA = tmpCubeA.numberKey;
+                    tmpNumKeyB = tmpCubeB.numberKey;
+                    tempCubeAHadClue = tmpCubeA.isClue;
+                    tempCubeBHadClue = tmpCubeB.isClue;
 
                     // Un-fix the GREEN insides (otherwise not updating)
                     if(tempCubeAHadClue)
@@ -1223,13 +1217,13 @@ public partial class GridClass : MonoBehaviour
                 for(j = 1; j <= n; j += 1)
                 {
                     // NOTE: Compare to ShuffleGridFaces, which only differes in GridArray indices
-                    tmpCubeA = (CubeClass )((GridArray)[i, (levelA + offset), j]);
-                    tmpCubeB = (CubeClass )((GridArray)[i, (levelB + offset), j]);
+                    tmpCubeA = GridArray[i, (levelA + offset), j];
+                    tmpCubeB = GridArray[i, (levelB + offset), j];
 
-                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                    tmpNumKeyA = tmpCubeA.numberKey;
+                    tmpNumKeyB = tmpCubeB.numberKey;
+                    tempCubeAHadClue = tmpCubeA.isClue;
+                    tempCubeBHadClue = tmpCubeB.isClue;
 
                     // Un-fix the GREEN insides (otherwise not updating)
                     if(tempCubeAHadClue)
@@ -1285,13 +1279,13 @@ public partial class GridClass : MonoBehaviour
                 for(j = 1; j <= n; j += 1)
                 {
                     // NOTE: Compare to ShuffleGridSlices, which only differes in GridArray indices
-                    tmpCubeA = (CubeClass )((GridArray)[(faceA + offset), i, j]);
-                    tmpCubeB = (CubeClass )((GridArray)[(faceB + offset), i, j]);
+                    tmpCubeA = GridArray[(faceA + offset), i, j];
+                    tmpCubeB = GridArray[(faceB + offset), i, j];
 
-                    tmpNumKeyA = (int) ((int) tmpCubeA.numberKey);
-                    tmpNumKeyB = (int) ((int) tmpCubeB.numberKey);
-                    tempCubeAHadClue = (bool) (tmpCubeA.isClue);
-                    tempCubeBHadClue = (bool) (tmpCubeB.isClue);
+                    tmpNumKeyA = tmpCubeA.numberKey;
+                    tmpNumKeyB = tmpCubeB.numberKey;
+                    tempCubeAHadClue = tmpCubeA.isClue;
+                    tempCubeBHadClue = tmpCubeB.isClue;
 
                     // Un-fix the GREEN insides (otherwise not updating)
                     if(tempCubeAHadClue)
@@ -1328,7 +1322,7 @@ public partial class GridClass : MonoBehaviour
 
     public virtual void SetNumberKey (int face, int level, int slice, int num)
     {
-        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+        CubeClass  cube = GridArray[face, level, slice];
         if(cube.isClue)
         {
             UnsetNumberClue (face, level, slice);
@@ -1340,13 +1334,12 @@ public partial class GridClass : MonoBehaviour
 
     public virtual void SetNumberClue (int face, int level, int slice, int num)
     {
-        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+        CubeClass  cube = GridArray[face, level, slice];
 
         // Necessary for shuffling to make sure boundary condition is met
         isClueSetting = true;
         cube.numberKey = num;
         cube.SetNumber (num);
-        GameObject  newNumberSymbol = cube.numberSymbol;
         cube.ColorNumber (Color.black);
         cube.isClue = true;
         isClueSetting = false;
@@ -1354,7 +1347,7 @@ public partial class GridClass : MonoBehaviour
 
     public virtual void UnsetNumberClue (int face, int level, int slice)
     {
-        CubeClass  cube = (CubeClass )((GridArray)[face, level, slice]);
+        CubeClass  cube = GridArray[face, level, slice];
 
         cube.numberKey = 0;
         cube.SetNumber (0);
