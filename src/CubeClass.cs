@@ -131,11 +131,11 @@ public class CubeClass : MonoBehaviour
 			for (num = 0; num <= n; num++)
 			{
 				tried[num] = 0;
-				prob[num] = 1f / (float)n;
+				prob[num] = 1f / n;
 				notes[num] = 0;
 				noteSymbols[num] = null;
 			}
-			neighbourCount = (int)((float)(n - 1) * 3 + Mathf.Pow(nSqrt - 1, 2) * 3);
+			neighbourCount = (int)((n - 1) * 3 + Mathf.Pow(nSqrt - 1, 2) * 3);
 			neighbours = new CubeClass[neighbourCount];
 			areNeighboursPopulated = false;
 			initialized = true;
@@ -172,7 +172,7 @@ public class CubeClass : MonoBehaviour
 		{
 			Debug.Log("Cube.OnMouseUp: mouse up cube: " + base.gameObject.name);
 		}
-		if (!((double)GridClass.mouseClickedTime > (double)GridClass.mouseClickTime))
+		if (!(GridClass.mouseClickedTime > GridClass.mouseClickTime))
 		{
 			clicked = true;
 			GridClass.mouseDragged = false;
@@ -208,7 +208,7 @@ public class CubeClass : MonoBehaviour
 		{
 			if (!cubeSelected)
 			{
-				if ((bool)GridClass.selectedCube)
+				if (GridClass.selectedCube)
 				{
 					DeselectCube(GridClass.selectedCube);
 				}
@@ -237,16 +237,15 @@ public class CubeClass : MonoBehaviour
 		Touch touch = default(Touch);
 		Ray ray = default(Ray);
 		RaycastHit hitInfo = default(RaycastHit);
-		bool flag = false;
-		Vector2 vector = default(Vector2);
+		Vector2 guiPosition = default(Vector2);
 		if (isVisible && GridClass.MOTIONTYPE <= 1 && Input.touchCount == 1)
 		{
 			touch = Input.GetTouch(0);
-			vector.x = touch.position.x;
-			vector.y = Screen.height - touch.position.y;
+			guiPosition.x = touch.position.x;
+			guiPosition.y = Screen.height - touch.position.y;
 			if (touch.phase == TouchPhase.Began && !touched)
 			{
-				if (GUIClass.Contains(vector))
+				if (GUIClass.Contains(guiPosition))
 				{
 					return;
 				}
@@ -255,12 +254,11 @@ public class CubeClass : MonoBehaviour
 				{
 					if (debugDoTouch)
 					{
-						Debug.Log("Cube.DoTouch: New touch event at postion " + vector);
+						Debug.Log("Cube.DoTouch: New touch event at postion " + guiPosition);
 					}
-					flag = true;
 					touched = true;
 					gridClass.touchCount = Input.touchCount;
-					if ((bool)GridClass.touchedCube)
+					if (GridClass.touchedCube)
 					{
 						((CubeClass)GridClass.touchedCube.GetComponent(typeof(CubeClass))).touched = false;
 					}
@@ -294,7 +292,6 @@ public class CubeClass : MonoBehaviour
 					{
 						Debug.Log("Cube.DoTouch: Touch " + GridClass.MOTIONNAMES[GridClass.MOTIONTYPE] + " event ended on " + base.gameObject.name);
 					}
-					flag = false;
 					touched = false;
 					gridClass.touchCount = 0;
 					GridClass.touchedCube = null;
@@ -310,31 +307,31 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetNumber(int num)
 	{
-		GameObject gameObject = null;
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
-		Vector3 original = default(Vector3);
-		float num2 = 0f;
-		float num3 = 0.2f;
-		float num4 = 0f;
-		if ((bool)gridClass)
+		GameObject symbol = null;
+		bool gridIsShuffling = false;
+		bool gridIsClueSetting = false;
+		bool gridIsResetting = false;
+		Vector3 position = default(Vector3);
+		float offsetX = 0f;
+		float offsetY = 0.2f;
+		float offsetZ = 0f;
+		if (gridClass)
 		{
-			flag = GridClass.isShuffling;
-			flag2 = GridClass.isClueSetting;
-			flag3 = GridClass.isResetting;
+			gridIsShuffling = GridClass.isShuffling;
+			gridIsClueSetting = GridClass.isClueSetting;
+			gridIsResetting = GridClass.isResetting;
 		}
 		else
 		{
 			Debug.LogError("Cube.SetNumber: ERROR: gridClass not initialized!");
 		}
-		if (isClue && !flag && !flag3)
+		if (isClue && !gridIsShuffling && !gridIsResetting)
 		{
 			return;
 		}
-		if (num == number && !flag2 || num == 0)
+		if (num == number && !gridIsClueSetting || num == 0)
 		{
-			if (number == numberKey && !flag && !flag3)
+			if (number == numberKey && !gridIsShuffling && !gridIsResetting)
 			{
 				GridClass.numberCorrectCount--;
 				if (debugSetNumber)
@@ -349,12 +346,12 @@ public class CubeClass : MonoBehaviour
 			}
 			previousNumber = number;
 			number = 0;
-			if ((bool)numberSymbol)
+			if (numberSymbol)
 			{
 				UnityEngine.Object.Destroy(numberSymbol);
 				numberSymbol = null;
 			}
-			if (GridClass.doAutoNotes && !flag && !flag3)
+			if (GridClass.doAutoNotes && !gridIsShuffling && !gridIsResetting)
 			{
 				SetAutoNotes();
 				NotifyNeighboursSend();
@@ -364,11 +361,11 @@ public class CubeClass : MonoBehaviour
 		{
 			if (number != 0)
 			{
-				if ((bool)numberSymbol)
+				if (numberSymbol)
 				{
 					UnityEngine.Object.Destroy(numberSymbol);
 					numberSymbol = null;
-					if (number == numberKey && !flag && !flag3)
+					if (number == numberKey && !gridIsShuffling && !gridIsResetting)
 					{
 						GridClass.numberCorrectCount--;
 						if (debugSetNumber)
@@ -387,7 +384,7 @@ public class CubeClass : MonoBehaviour
 			number = num;
 			if (GridClass.doAutoNotes || noteCount > 0)
 			{
-				if (!flag && !flag2 && !flag3)
+				if (!gridIsShuffling && !gridIsClueSetting && !gridIsResetting)
 				{
 					ResetNotes();
 				}
@@ -395,34 +392,34 @@ public class CubeClass : MonoBehaviour
 			switch (number)
 			{
 			case 1:
-				gameObject = GridClass.numSym1;
+				symbol = GridClass.numSym1;
 				break;
 			case 2:
-				gameObject = GridClass.numSym2;
+				symbol = GridClass.numSym2;
 				break;
 			case 3:
-				gameObject = GridClass.numSym3;
+				symbol = GridClass.numSym3;
 				break;
 			case 4:
-				gameObject = GridClass.numSym4;
+				symbol = GridClass.numSym4;
 				break;
 			case 5:
-				gameObject = GridClass.numSym5;
+				symbol = GridClass.numSym5;
 				break;
 			case 6:
-				gameObject = GridClass.numSym6;
+				symbol = GridClass.numSym6;
 				break;
 			case 7:
-				gameObject = GridClass.numSym7;
+				symbol = GridClass.numSym7;
 				break;
 			case 8:
-				gameObject = GridClass.numSym8;
+				symbol = GridClass.numSym8;
 				break;
 			case 9:
-				gameObject = GridClass.numSym9;
+				symbol = GridClass.numSym9;
 				break;
 			default:
-				if ((bool)numberSymbol)
+				if (numberSymbol)
 				{
 					UnityEngine.Object.Destroy(numberSymbol);
 					numberSymbol = null;
@@ -432,22 +429,22 @@ public class CubeClass : MonoBehaviour
 			}
 			if (number >= 1 && number <= 9)
 			{
-				original = base.gameObject.transform.position;
-				original.x += num2;
-				original.y += num3;
-				original.z += num4;
-				numberSymbol = (GameObject)UnityEngine.Object.Instantiate(gameObject, original, base.gameObject.transform.rotation);
+				position = base.gameObject.transform.position;
+				position.x += offsetX;
+				position.y += offsetY;
+				position.z += offsetZ;
+				numberSymbol = (GameObject)UnityEngine.Object.Instantiate(symbol, position, base.gameObject.transform.rotation);
 				numberSymbol.transform.parent = base.gameObject.transform;
 				numberSymbol.transform.LookAt(Camera.main.transform, base.gameObject.transform.up);
 				SetCubeVisible();
 			}
 			if (number >= 1 && number <= n)
 			{
-				if (GridClass.doAutoNotes && !flag && !flag2 && !flag3)
+				if (GridClass.doAutoNotes && !gridIsShuffling && !gridIsClueSetting && !gridIsResetting)
 				{
 					NotifyNeighboursSend();
 				}
-				if (number == numberKey && !flag && !flag3)
+				if (number == numberKey && !gridIsShuffling && !gridIsResetting)
 				{
 					GridClass.numberCorrectCount++;
 					if (debugSetNumber)
@@ -462,7 +459,7 @@ public class CubeClass : MonoBehaviour
 				}
 				else if (debugSetNumber)
 				{
-					Debug.Log(base.gameObject.name + ".SetNumber=" + number + ", Number correct = " + GridClass.numberCorrectCount + " / " + GridClass.numberTotal + " (Skip: number != numberKey: " + (number != numberKey) + ", gridIsShuffling: " + flag + ", gridIsResetting: " + flag3 + ")");
+					Debug.Log(base.gameObject.name + ".SetNumber=" + number + ", Number correct = " + GridClass.numberCorrectCount + " / " + GridClass.numberTotal + " (Skip: number != numberKey: " + (number != numberKey) + ", gridIsShuffling: " + gridIsShuffling + ", gridIsResetting: " + gridIsResetting + ")");
 				}
 				if (GridClass.doErrorDetection && number != numberKey)
 				{
@@ -490,16 +487,16 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetNote(int num, int inputType)
 	{
-		GameObject gameObject = null;
-		bool flag = false;
-		bool flag2 = false;
-		float num2 = 0.4f;
-		float num3 = 0.5f;
+		GameObject symbol = null;
+		bool gridIsShuffling = false;
+		bool gridIsClueSetting = false;
+		float offsetX = 0.4f;
+		float offsetY = 0.5f;
 		Vector3 localPosition = default(Vector3);
-		if ((bool)gridClass)
+		if (gridClass)
 		{
-			flag = GridClass.isShuffling;
-			flag2 = GridClass.isClueSetting;
+			gridIsShuffling = GridClass.isShuffling;
+			gridIsClueSetting = GridClass.isClueSetting;
 		}
 		else
 		{
@@ -525,40 +522,40 @@ public class CubeClass : MonoBehaviour
 			switch (notes[num])
 			{
 			case 1:
-				gameObject = GridClass.numSym1;
-				localPosition = new Vector3(num2, num3, 0f);
+				symbol = GridClass.numSym1;
+				localPosition = new Vector3(offsetX, offsetY, 0f);
 				break;
 			case 2:
-				gameObject = GridClass.numSym2;
-				localPosition = new Vector3(0f, num3, 0f);
+				symbol = GridClass.numSym2;
+				localPosition = new Vector3(0f, offsetY, 0f);
 				break;
 			case 3:
-				gameObject = GridClass.numSym3;
-				localPosition = new Vector3(0f - num2, num3, 0f);
+				symbol = GridClass.numSym3;
+				localPosition = new Vector3(-offsetX, offsetY, 0f);
 				break;
 			case 4:
-				gameObject = GridClass.numSym4;
-				localPosition = new Vector3(num2, 0f, 0f);
+				symbol = GridClass.numSym4;
+				localPosition = new Vector3(offsetX, 0f, 0f);
 				break;
 			case 5:
-				gameObject = GridClass.numSym5;
+				symbol = GridClass.numSym5;
 				localPosition = new Vector3(0f, 0f, 0f);
 				break;
 			case 6:
-				gameObject = GridClass.numSym6;
-				localPosition = new Vector3(0f - num2, 0f, 0f);
+				symbol = GridClass.numSym6;
+				localPosition = new Vector3(-offsetX, 0f, 0f);
 				break;
 			case 7:
-				gameObject = GridClass.numSym7;
-				localPosition = new Vector3(num2, 0f - num3, 0f);
+				symbol = GridClass.numSym7;
+				localPosition = new Vector3(offsetX, -offsetY, 0f);
 				break;
 			case 8:
-				gameObject = GridClass.numSym8;
-				localPosition = new Vector3(0f, 0f - num3, 0f);
+				symbol = GridClass.numSym8;
+				localPosition = new Vector3(0f, -offsetY, 0f);
 				break;
 			case 9:
-				gameObject = GridClass.numSym9;
-				localPosition = new Vector3(0f - num2, 0f - num3, 0f);
+				symbol = GridClass.numSym9;
+				localPosition = new Vector3(-offsetX, -offsetY, 0f);
 				break;
 			default:
 				notes[num] = 0;
@@ -567,13 +564,13 @@ public class CubeClass : MonoBehaviour
 			}
 			if (notes[num] >= 1 && notes[num] <= 9)
 			{
-				noteSymbols[num] = (GameObject)UnityEngine.Object.Instantiate(gameObject, noteBook.transform.position, noteBook.transform.rotation);
+				noteSymbols[num] = (GameObject)UnityEngine.Object.Instantiate(symbol, noteBook.transform.position, noteBook.transform.rotation);
 				noteSymbols[num].transform.parent = noteBook.transform;
 				noteSymbols[num].transform.localScale -= new Vector3(1f - noteScale, 1f - noteScale, 1f - noteScale);
 				noteSymbols[num].transform.localPosition = localPosition;
 			}
 		}
-		if ((bool)noteSymbols[num])
+		if (noteSymbols[num])
 		{
 			SetNoteVisibility(num, true);
 		}
@@ -585,7 +582,7 @@ public class CubeClass : MonoBehaviour
 		{
 			notes[num] = 0;
 			noteCount--;
-			if ((bool)noteSymbols[num])
+			if (noteSymbols[num])
 			{
 				UnityEngine.Object.Destroy(noteSymbols[num]);
 				noteSymbols[num] = null;
@@ -595,7 +592,7 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void ResetNotes()
 	{
-		int num = default(int);
+		int num = 0;
 		if (noteCount <= 0)
 		{
 			return;
@@ -611,9 +608,9 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetAutoNotes()
 	{
-		int num = default(int);
-		int num2 = default(int);
-		bool flag = default(bool);
+		int num = 0;
+		int i = 0;
+		bool inNeighbour = false;
 		if (!areNeighboursPopulated)
 		{
 			Debug.LogError("Cube.SetAutoNotes: ERROR: Called before neighbours populated!");
@@ -622,16 +619,16 @@ public class CubeClass : MonoBehaviour
 		ResetNotes();
 		for (num = 1; num <= n; num++)
 		{
-			flag = false;
-			for (num2 = 0; num2 < neighbourCount; num2++)
+			inNeighbour = false;
+			for (i = 0; i < neighbourCount; i++)
 			{
-				if (neighbours[num2].number == num)
+				if (neighbours[i].number == num)
 				{
-					flag = true;
+					inNeighbour = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!inNeighbour)
 			{
 				if (notes[num] != num)
 				{
@@ -655,7 +652,7 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void NotifyNeighboursSend()
 	{
-		int num = default(int);
+		int num = 0;
 		for (num = 0; num < neighbourCount; num++)
 		{
 			neighbours[num].NotifyNeighboursReceive(this);
@@ -664,19 +661,17 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetCubeVisible()
 	{
-		IEnumerator enumerator = default(IEnumerator);
-		object obj = null;
-		Transform transform = default(Transform);
+		IEnumerator enumerator = null;
+		Transform child = null;
 		base.gameObject.layer = GridClass.UNITY_LAYER_DEFAULT;
-		if ((bool)numberSymbol)
+		if (numberSymbol)
 		{
 			numberSymbol.layer = GridClass.UNITY_LAYER_DEFAULT;
 			enumerator = numberSymbol.transform.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				obj = enumerator.Current;
-				transform = (Transform)obj;
-				transform.gameObject.layer = GridClass.UNITY_LAYER_DEFAULT;
+				child = (Transform)enumerator.Current;
+				child.gameObject.layer = GridClass.UNITY_LAYER_DEFAULT;
 			}
 		}
 		isVisible = true;
@@ -688,9 +683,8 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetNoteVisibility(int num, bool visible)
 	{
-		IEnumerator enumerator = default(IEnumerator);
-		object obj = null;
-		Transform transform = default(Transform);
+		IEnumerator enumerator = null;
+		Transform child = null;
 		if (visible && isVisible && GUIClass.doShowNotes)
 		{
 			if (notes[num] == 0)
@@ -701,15 +695,14 @@ public class CubeClass : MonoBehaviour
 			enumerator = noteSymbols[num].transform.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				obj = enumerator.Current;
-				transform = (Transform)obj;
-				if (transform.gameObject.name == "Cap 1")
+				child = (Transform)enumerator.Current;
+				if (child.gameObject.name == "Cap 1")
 				{
-					transform.gameObject.layer = GridClass.UNITY_LAYER_DEFAULT;
+					child.gameObject.layer = GridClass.UNITY_LAYER_DEFAULT;
 				}
 				else
 				{
-					transform.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
+					child.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
 				}
 			}
 		}
@@ -723,16 +716,15 @@ public class CubeClass : MonoBehaviour
 			enumerator = noteSymbols[num].transform.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				obj = enumerator.Current;
-				transform = (Transform)obj;
-				transform.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
+				child = (Transform)enumerator.Current;
+				child.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
 			}
 		}
 	}
 
 	public virtual void SetNotesVisibility(bool visible)
 	{
-		int num = default(int);
+		int num = 0;
 		for (num = 1; num <= n; num++)
 		{
 			SetNoteVisibility(num, visible);
@@ -741,20 +733,18 @@ public class CubeClass : MonoBehaviour
 
 	public virtual void SetCubeInvisible()
 	{
-		int num = default(int);
-		IEnumerator enumerator = default(IEnumerator);
-		object obj = null;
-		Transform transform = default(Transform);
+		int num = 0;
+		IEnumerator enumerator = null;
+		Transform child = null;
 		base.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
-		if ((bool)numberSymbol)
+		if (numberSymbol)
 		{
 			numberSymbol.layer = GridClass.UNITY_LAYER_INVISIBLE;
 			enumerator = numberSymbol.transform.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				obj = enumerator.Current;
-				transform = (Transform)obj;
-				transform.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
+				child = (Transform)enumerator.Current;
+				child.gameObject.layer = GridClass.UNITY_LAYER_INVISIBLE;
 			}
 		}
 		if (noteCount > 0)
@@ -767,7 +757,7 @@ public class CubeClass : MonoBehaviour
 				}
 			}
 		}
-		if ((bool)GridClass.selectedCube && cubeSelected)
+		if (GridClass.selectedCube && cubeSelected)
 		{
 			cubeSelector.transform.position = new Vector3(100, 100, 100);
 			cubeSelector.transform.rotation = new Quaternion(0, 0, 0, 0);
@@ -781,13 +771,11 @@ public class CubeClass : MonoBehaviour
 	public virtual void Update()
 	{
 		Vector3 position = Camera.main.transform.position;
-		int num = default(int);
-		num = (int)Mathf.Sqrt(n);
 		position.x = Camera.main.transform.position.x - 0.5f;
 		position.y = Camera.main.transform.position.y + 0.5f;
 		position.z = Camera.main.transform.position.z - 1f;
 		NumberTarget.transform.position = position;
-		if ((bool)numberSymbol)
+		if (numberSymbol)
 		{
 			numberSymbol.transform.LookAt(Camera.main.transform, base.gameObject.transform.up);
 		}
@@ -803,7 +791,7 @@ public class CubeClass : MonoBehaviour
 		prob = (float[])new UnityScript.Lang.Array().ToBuiltin(typeof(float));
 		if (!cubeSelector)
 		{
-			cubeSelector = (GameObject.Find("CubeSelector") as GameObject);
+			cubeSelector = GameObject.Find("CubeSelector");
 		}
 		if (!cubeSelector)
 		{
@@ -811,7 +799,7 @@ public class CubeClass : MonoBehaviour
 		}
 		if (!NumberTarget)
 		{
-			NumberTarget = (GameObject.Find("NumberTarget") as GameObject);
+			NumberTarget = GameObject.Find("NumberTarget");
 		}
 		if (!NumberTarget)
 		{
