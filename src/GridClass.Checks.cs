@@ -488,7 +488,6 @@ public partial class GridClass : MonoBehaviour {
 		bool returnValue = true;
 		
 		CubeClass Cube;
-		GameObject CubeGameObject;
 		
 		int i;
 		int j;
@@ -505,7 +504,6 @@ public partial class GridClass : MonoBehaviour {
 		else
 		{
 			Cube = GridArray[face, level, slice];
-			CubeGameObject = Cube.gameObject;
 			
 			if ((numberType == NUMBER_KEY) && (Cube.numberKey > 0) || (numberType == NUMBER) && (Cube.number > 0))
 			{
@@ -523,7 +521,6 @@ public partial class GridClass : MonoBehaviour {
 				if(j == slice) continue;
 				
 				Cube = GridArray[face,level,j];
-				CubeGameObject = Cube.gameObject;
 				
 				if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 				{
@@ -539,7 +536,6 @@ public partial class GridClass : MonoBehaviour {
 					if(j == level) continue;
 					
 					Cube = GridArray[face,j,slice];
-					CubeGameObject = Cube.gameObject;
 			
 					if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 					{
@@ -557,7 +553,6 @@ public partial class GridClass : MonoBehaviour {
 					if(j == face) continue;
 					
 					Cube = GridArray[j,level,slice];
-					CubeGameObject = Cube.gameObject;
 			
 					if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 					{
@@ -577,7 +572,6 @@ public partial class GridClass : MonoBehaviour {
 						if((i == level) && (j == slice)) continue;
 						
 						Cube = GridArray[face,i,j];
-						CubeGameObject = Cube.gameObject;
 				
 						if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 						{
@@ -599,7 +593,6 @@ public partial class GridClass : MonoBehaviour {
 						if((i == face) && (j == slice)) continue;
 						
 						Cube = GridArray[i,level,j];
-						CubeGameObject = Cube.gameObject;
 				
 						if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 						{
@@ -621,7 +614,6 @@ public partial class GridClass : MonoBehaviour {
 						if((i == face) && (j == level)) continue;
 						
 						Cube = GridArray[i,j,slice];
-						CubeGameObject = Cube.gameObject;
 				
 						if ((numberType == NUMBER_KEY) && (Cube.numberKey == t) || (numberType == NUMBER) && (Cube.number == t))
 						{
@@ -646,7 +638,6 @@ public partial class GridClass : MonoBehaviour {
 		
 		CubeClass Cube;
 		CubeClass NeighbourCube;
-		GameObject CubeGameObject;
 		
 		int neighbour = 0;
 		
@@ -656,7 +647,6 @@ public partial class GridClass : MonoBehaviour {
 		int zBlock = (int)Mathf.Ceil(slice/nSqrt);
 		
 		Cube = GridArray[face, level, slice];
-		CubeGameObject = Cube.gameObject;
 		
 		// Populate the neighbours
 		// Add the column and row neighbours, excluding 'self'
@@ -665,7 +655,6 @@ public partial class GridClass : MonoBehaviour {
 			if(j == slice) continue;
 			
 			NeighbourCube = GridArray[face,level,j];
-			CubeGameObject = NeighbourCube.gameObject;
 			Cube.neighbours[neighbour++] = NeighbourCube;
 		}
 		
@@ -674,7 +663,6 @@ public partial class GridClass : MonoBehaviour {
 			if(j == level) continue;
 			
 			NeighbourCube = GridArray[face,j,slice];
-			CubeGameObject = NeighbourCube.gameObject;
 			Cube.neighbours[neighbour++] = NeighbourCube;
 		}
 		
@@ -683,7 +671,6 @@ public partial class GridClass : MonoBehaviour {
 			if(j == face) continue;
 			
 			NeighbourCube = GridArray[j,level,slice];
-			CubeGameObject = NeighbourCube.gameObject;
 			Cube.neighbours[neighbour++] = NeighbourCube;
 		}
 		
@@ -695,7 +682,6 @@ public partial class GridClass : MonoBehaviour {
 				if((i == level) || (j == slice)) continue;
 				
 				NeighbourCube = GridArray[face,i,j];
-				CubeGameObject = NeighbourCube.gameObject;
 				Cube.neighbours[neighbour++] = NeighbourCube;
 			}
 		}
@@ -707,7 +693,6 @@ public partial class GridClass : MonoBehaviour {
 				if((i == face) || (j == slice)) continue;
 				
 				NeighbourCube = GridArray[i,level,j];
-				CubeGameObject = NeighbourCube.gameObject;
 				
 				Cube.neighbours[neighbour++] = NeighbourCube;
 			}
@@ -720,7 +705,6 @@ public partial class GridClass : MonoBehaviour {
 				if((i == face) || (j == level)) continue;
 				
 				NeighbourCube = GridArray[i,j,slice];
-				CubeGameObject = NeighbourCube.gameObject;
 				
 				Cube.neighbours[neighbour++] = NeighbourCube;
 			}
@@ -735,7 +719,6 @@ public partial class GridClass : MonoBehaviour {
 		int j;
 		int k;
 		int v = 0;
-		int returnValue = 1;
 		
 		CubeClass Cube;
 		
@@ -758,15 +741,14 @@ public partial class GridClass : MonoBehaviour {
 					if(!CheckFit(v, i, j, k, true, numberType))
 					{
 						Debug.LogError("Grid.CheckIntegrity: ERROR: Integrity check failed at [" + i + "," + j + "," + k + "]!");
-						returnValue = 0;
-						return returnValue != 0;
+						return false;
 					}
 				}
 			}
 		}
 		
 		Debug.Log ("Grid.CheckIntegrity: Integrity check succeeded!");
-		return returnValue != 0;
+		return true;
 	}
 
 	public virtual bool SetAllAutoNotes(bool show) {
@@ -775,14 +757,12 @@ public partial class GridClass : MonoBehaviour {
 		int j;
 		int k;
 		int v;
-		int returnValue;
 		
 		CubeClass Cube;
 		
 		if(!gridGenerated)
 		{
-			returnValue = 0;
-			return returnValue != 0;
+			return false;
 		}
 		
 		for(i=1; i<=n;i++)
@@ -806,8 +786,7 @@ public partial class GridClass : MonoBehaviour {
 			}
 		}
 		
-		returnValue = 1;
-		return returnValue != 0;
+		return true;
 	}
 
 	public virtual bool SetAllErrors(bool show) {
@@ -815,15 +794,13 @@ public partial class GridClass : MonoBehaviour {
 		int i;
 		int j;
 		int k;
-		int returnValue;
 		
 		CubeClass Cube;
 		bool errorState;
 		
 		if(!gridGenerated)
 		{
-			returnValue = 0;
-			return returnValue != 0;
+			return false;
 		}
 		
 		for(i=1; i<=n;i++)
@@ -845,7 +822,6 @@ public partial class GridClass : MonoBehaviour {
 			}
 		}
 		
-		returnValue = 1;
-		return returnValue != 0;
+		return true;
 	}
 }

@@ -8,25 +8,20 @@ public partial class GridClass
 		int f = 0; // loop variable: face
 		int l = 0; // loop variable: level
 		int s = 0; // loop variable: slice
-		GameObject cubeFace;
 		CubeClass cubeClassFace;
-		GameObject cubeLevel;
 		CubeClass cubeClassLevel;
-		GameObject cubeSlice;
 		CubeClass cubeClassSlice;
-		GameObject cube;
 		CubeClass cubeClass;
 		bool success = false; // track the success of our backtracking attempt
 		bool backtrack = false; // true when we're going to backtrack
 		bool number = false; // true when we have a number to check
 		int i = 0; // loop variable
-		int[] facetGroup = new int[10]; // facet group for substitution
 		
 		// direct reference to cube(face, level, slice)
 		// iterate counters here to stay inbounds on slope patterns
-		int fn = (int)Mathf.CeilToInt((float)face / nSqrt);
-		int ln = (int)Mathf.CeilToInt((float)level / nSqrt);
-		int sn = (int)Mathf.CeilToInt((float)slice / nSqrt);
+		int fn = Mathf.CeilToInt(face / nSqrt);
+		int ln = Mathf.CeilToInt(level / nSqrt);
+		int sn = Mathf.CeilToInt(slice / nSqrt);
 
 		int fgn = 0;
 		
@@ -44,7 +39,6 @@ public partial class GridClass
 		
 		// cube at position face, level, slice
 		cubeClass = GridArray[face, level, slice];
-		cube = cubeClass.gameObject;
 		
 		UnityEngine.Debug.Log(
 			"Grid.GeneratePuzzleCube(" + 
@@ -94,7 +88,6 @@ public partial class GridClass
 					for (s = 1; s <= n; s++)
 					{
 						cubeClassSlice = GridArray[face, level, s];
-						cubeSlice = cubeClassSlice.gameObject;
 						if (cubeClassSlice.numberKey == randNumber)
 						{
 							cubeClass.tried[randNumber] = randNumber; // mark that we've tried this number here
@@ -113,7 +106,6 @@ public partial class GridClass
 						for (l = 1; l <= n; l++) // check level
 						{
 							cubeClassLevel = GridArray[face, l, slice];
-							cubeLevel = cubeClassLevel.gameObject;
 							
 							if (cubeClassLevel.numberKey == randNumber)
 							{
@@ -134,7 +126,6 @@ public partial class GridClass
 						for (f = 1; f <= n; f++) // check face
 						{
 							cubeClassFace = GridArray[f, level, slice];
-							cubeFace = cubeClassFace.gameObject;
 							
 							if (cubeClassFace.numberKey == randNumber)
 							{
@@ -158,7 +149,6 @@ public partial class GridClass
 							for (s = minFS[sn]; s <= maxFS[sn]; s++)
 							{
 								cubeClassFace = GridArray[face, l, s];
-								cubeFace = cubeClassFace.gameObject;
 								
 								if (cubeClassFace.numberKey == randNumber)
 								{
@@ -184,7 +174,6 @@ public partial class GridClass
 							for (s = minFS[sn]; s <= maxFS[sn]; s++) 
 							{
 								cubeClassLevel = GridArray[f, level, s];
-								cubeLevel = cubeClassLevel.gameObject;
 								
 								if (cubeClassLevel.numberKey == randNumber)
 								{
@@ -210,7 +199,6 @@ public partial class GridClass
 							for (l = minFL[ln]; l <= maxFL[ln]; l++) 
 							{
 								cubeClassSlice = GridArray[f, l, slice];
-								cubeSlice = cubeClassSlice.gameObject;
 								
 								if (cubeClassSlice.numberKey == randNumber)
 								{
@@ -313,7 +301,6 @@ public partial class GridClass
 								l = (lfgn - 1) * 3 + const_ln;
 								s = (lfsn - 1) * 3 + const_sn;
 								cubeClassFace = GridArray[f, l, s];
-								cubeFace = cubeClassFace.gameObject;
 								if (cubeClassFace.numberKey == randNumber)
 								{
 									cubeClass.tried[randNumber] = randNumber; // mark that we've tried this number here
@@ -598,7 +585,6 @@ public partial class GridClass
 		int f = 0; // loop variable: face
 		int l = 0; // loop variable: level
 		int s = 0; // loop variable: slice
-		GameObject cube;
 		CubeClass cubeClass;
 		CubeClass cubeClassUpdate;
 		bool isDetermined = true;
@@ -610,15 +596,14 @@ public partial class GridClass
 
 		// direct reference to cube(face, level, slice)
 		// iterate counters here to stay inbounds on slope patterns
-		int fn = (int)Mathf.CeilToInt((float)face / nSqrt);
-		int ln = (int)Mathf.CeilToInt((float)level / nSqrt);
-		int sn = (int)Mathf.CeilToInt((float)slice / nSqrt);
+		int fn = Mathf.CeilToInt(face / nSqrt);
+		int ln = Mathf.CeilToInt(level / nSqrt);
+		int sn = Mathf.CeilToInt(slice / nSqrt);
 		
 		// cube at position face, level, slice
 		cubeClass = GridArray[face, level, slice];
 		if (!cubeClass.initialized)
 			cubeClass.Init();
-		cube = cubeClass.gameObject;
 		
 		if (cubeClass.isDetermined) isDetermined = false;
 		else isDetermined = true;
@@ -646,7 +631,6 @@ public partial class GridClass
 				{
 					if (s == slice) continue;
 					cubeClassUpdate = GridArray[face, level, s];
-					cube = cubeClassUpdate.gameObject;
 					
 					if (cubeClassUpdate.prob[i] == 1)
 					{ // someone else is determinately already here
@@ -670,7 +654,6 @@ public partial class GridClass
 					{
 						if (l == level) continue; // skip level (this faceview cube, they're unique in the grid)
 						cubeClassUpdate = GridArray[face, l, slice];
-						cube = cubeClassUpdate.gameObject;
 						
 						if (cubeClassUpdate.prob[i] == 1)
 						{ // someone else is determinately already here
@@ -695,7 +678,6 @@ public partial class GridClass
 					{
 						if (f == face) continue; // skip face (this faceview cube, they're unique in the grid)
 						cubeClassUpdate = GridArray[f, level, slice];
-						cube = cubeClassUpdate.gameObject;
 						
 						if (cubeClassUpdate.prob[i] == 1)
 						{ // someone else is determinately already here
@@ -721,7 +703,6 @@ public partial class GridClass
 						for (s = minFS[sn]; s <= maxFS[sn]; s++)
 						{ // check level facets against slice facets across entire face
 							cubeClassUpdate = GridArray[face, l, s];
-							cube = cubeClassUpdate.gameObject;
 							
 							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
@@ -748,7 +729,6 @@ public partial class GridClass
 						for (s = minFS[sn]; s <= maxFS[sn]; s++) 
 						{ // check face facets against slice facets across entire level
 							cubeClassUpdate = GridArray[f, level, s];
-							cube = cubeClassUpdate.gameObject;
 							
 							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
@@ -775,7 +755,6 @@ public partial class GridClass
 						for (l = minFL[ln]; l <= maxFL[ln]; l++) 
 						{ // check face facets against level facets across entire slice
 							cubeClassUpdate = GridArray[f, l, slice];
-							cube = cubeClassUpdate.gameObject;
 							
 							if (cubeClassUpdate.prob[i] == 1 && cubeClassUpdate != cubeClass)
 							{ // someone else is determinately already here
