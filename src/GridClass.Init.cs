@@ -269,7 +269,7 @@ public partial class GridClass : MonoBehaviour
 	public virtual void Awake(){
 		// Set some defaults.
 		n		= 9;								// 9x9x9
-        nSqrt	= (float)Mathf.Sqrt(n);
+        nSqrt	= Mathf.Sqrt(n);
 
 		InitFeatures ();
 		doAutoNotes = false;
@@ -282,22 +282,22 @@ public partial class GridClass : MonoBehaviour
 		int L = n;
 		int S = n;
 		int f = 0, l = 0, s = 0;
-		GameObject originalGameObject;
-		CubeClass originalCubeClass;
-		bool blocksSevenSegments = false;
-		float blockSevenOffset = 0;
+		GameObject childCube;
+		CubeClass childCubeClass;
+		bool blocksSpacedApart = false;
+		float blockSpacing = 0;
 		
 		// Check whether n is a perfect square, so the blocks get spaced apart
 		if( (nSqrt*nSqrt) == n ){
-			blocksSevenSegments = true;
-			blockSevenOffset = 0.5f;		
+			blocksSpacedApart = true;
+			blockSpacing = 0.5f;		
 		}
 		
 		float blockFaceTotal = 0;
 		float blockLevelTotal = 0;
 		float blockSliceTotal = 0;
-		int nextFace;
-		int nextLevel;
+		int lastSpacedLevel;
+		int lastSpacedSlice;
 		string childTitle;
 		
 		gridGenerated = false;	
@@ -305,52 +305,52 @@ public partial class GridClass : MonoBehaviour
 		// This object is basically where the 3D coordinate system origin is
 		if( cube != null && grid != null ){
 			for( f = 1; f <= S; f++ ){ // Grid.Deep
-				if( blocksSevenSegments && f > nSqrt && (((f-1) % nSqrt) == 0) ){
-					blockFaceTotal += blockSevenOffset;
+				if( blocksSpacedApart && f > nSqrt && (((f-1) % nSqrt) == 0) ){
+					blockFaceTotal += blockSpacing;
 				}
-				nextFace = 0;
+				lastSpacedLevel = 0;
 				blockLevelTotal = 0;
 				for(l = 1; l <= L; l++ ){ // Grid.Up
-					if( blocksSevenSegments && l > nextFace && l > nSqrt && (((l-1) % nSqrt) == 0) ){
-						nextFace = l;
-						blockLevelTotal += blockSevenOffset;						
+					if( blocksSpacedApart && l > lastSpacedLevel && l > nSqrt && (((l-1) % nSqrt) == 0) ){
+						lastSpacedLevel = l;
+						blockLevelTotal += blockSpacing;						
 					}
-					nextLevel = 0;
+					lastSpacedSlice = 0;
 					blockSliceTotal = 0;
 					for(s = 1; s <= N; s++ ){ // Grid.Across
-						if( blocksSevenSegments && s > nextLevel && s > nSqrt && (((s-1) % nSqrt) == 0) ){
-							nextLevel = s;
-							blockSliceTotal += blockSevenOffset;
+						if( blocksSpacedApart && s > lastSpacedSlice && s > nSqrt && (((s-1) % nSqrt) == 0) ){
+							lastSpacedSlice = s;
+							blockSliceTotal += blockSpacing;
 						}		
 							
 						childTitle = "Cube(" + f + "," + l + "," + s + ")";
-						originalGameObject = GameObject.Find( childTitle );
-						if( originalGameObject == null ){							
-							originalGameObject = (GameObject)GameObject.Instantiate(cube,cube.transform.position, cube.transform.rotation);
-							originalGameObject.name = childTitle;	
+						childCube = GameObject.Find( childTitle );
+						if( childCube == null ){							
+							childCube = (GameObject)GameObject.Instantiate(cube,cube.transform.position, cube.transform.rotation);
+							childCube.name = childTitle;	
 						}						
 						
-						originalCubeClass = (CubeClass)originalGameObject.GetComponent( typeof(CubeClass) );
-						if( originalCubeClass != null ){
+						childCubeClass = (CubeClass)childCube.GetComponent( typeof(CubeClass) );
+						if( childCubeClass != null ){
 							CubeClass.n = n;
-							originalCubeClass.face = f;
-							originalCubeClass.level = l;
-							originalCubeClass.slice = s;
-							originalCubeClass.initialized = false;
-							originalCubeClass.Init();
+							childCubeClass.face = f;
+							childCubeClass.level = l;
+							childCubeClass.slice = s;
+							childCubeClass.initialized = false;
+							childCubeClass.Init();
 						}else{
-							Debug.LogError("Grid.GenerateGrid: cubeClass not found for " + originalGameObject.name);
+							Debug.LogError("Grid.GenerateGrid: cubeClass not found for " + childCube.name);
 						}
 						
-						originalGameObject.transform.position = new Vector3( 0, 0, 0 );
-						originalGameObject.transform.Translate(
+						childCube.transform.position = new Vector3( 0, 0, 0 );
+						childCube.transform.Translate(
 							(-f * cubeScaler) - blockFaceTotal,
 							(-l * cubeScaler) - blockLevelTotal,
 							( s * cubeScaler ) + blockSliceTotal
 						);							
-						originalGameObject.transform.parent = grid.transform;
+						childCube.transform.parent = grid.transform;
 
-						originalCubeClass.SetCubeVisible();
+						childCubeClass.SetCubeVisible();
 				}
 			}
 			} //end for loops
@@ -438,7 +438,7 @@ public partial class GridClass : MonoBehaviour
 		
 		// Create the grid array. It holds the cubes and it's how we store all our grid information for the game
 		if( !initialized )
-			GridArray = (CubeClass[, ,]) Array.CreateInstance( typeof(CubeClass), new int[] { n+1, n+1, n+1 } );
+			GridArray = new CubeClass[n+1, n+1, n+1];
 		
 		initialized = true;
 	}
@@ -484,12 +484,8 @@ public partial class GridClass : MonoBehaviour
 	//	   a candidate number is already present in the given axis and whether adjacent blocks are already determined.
 	public virtual bool GeneratePuzzleRecursive( int face, int level, int slice ) {
 		int f = 0, l = 0, s = 0, i;
-		GameObject child = null;
 		CubeClass childActual = null;
-		CubeClass childBlock = null;
-		GameObject childBlockGameObject = null;		
 		CubeClass childActualBlock = null;
-		GameObject childActualBlockGameObject = null;	
 		bool foundNumberKey = false;
 		bool foundNumberCell = false;
 		bool triedNumber = false;
@@ -507,7 +503,6 @@ public partial class GridClass : MonoBehaviour
 			while( !foundNumberCell ){ // Find a cell that doesn't contain it
 				while( !triedNumber ){ // Find a random number that this cell hasn't tried yet
 					childActual = GridArray[face, level, slice];
-					child = childActual.gameObject;
 					if( Array.IndexOf(tried, 0, 1) < 0 ) // Every number was tried in this cell; back up so the previous cell tries another.
 						return(false);
 					num = UnityEngine.Random.Range(1, n+1);
@@ -522,7 +517,6 @@ public partial class GridClass : MonoBehaviour
 				if( foundNumberCell && slice > 1 ){ // Across/Interior cells will each have all unique numbers/colors in the same face. We only have to check against the face for all previous blocks.
 					for( s = 1; s < slice; s++ ){ // In-order
 						childActualBlock = GridArray[face, level, s];
-						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
 							tried[num] = num;
 							triedNumber = false;
@@ -534,7 +528,6 @@ public partial class GridClass : MonoBehaviour
 				if( foundNumberCell && level > 1 ){ // Up/Face cells will each have all unique numbers/colors in the same faces. We only have to check against the faces for all previous levels.		
 					for( l = 1; l < level; l++ ){ // In-order
 						childActualBlock = GridArray[face, l, slice];
-						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
 							tried[num] = num;
 							triedNumber = false;
@@ -546,7 +539,6 @@ public partial class GridClass : MonoBehaviour
 				if( foundNumberCell && face > 1 ){ // Deep/Next Faces will have mixed numbers across a connected face. We have to check against all faces in a cube.
 					for( f = 1; f < face; f++ ){ // In-order
 						childActualBlock = GridArray[f, level, slice];
-						childActualBlockGameObject = childActualBlock.gameObject;
 						if( childActualBlock.numberKey == num ){
 							tried[num] = num;
 							triedNumber = false;
@@ -593,10 +585,8 @@ public partial class GridClass : MonoBehaviour
 
 	public virtual void ResetPuzzleCube(int face, int level, int slice){
 		CubeClass childActual = null;
-		GameObject child = null;
 		
 		childActual = GridArray[face, level, slice];		
-		child = childActual.gameObject;
 		
 		if( isResetting ){
 			childActual.initialized = false;
