@@ -1781,13 +1781,13 @@ public class GUIClass : MonoBehaviour
 			}
 			if (layer >= 1 && layer <= n) {
 				if (doLayerSliceToggle) {
-					GridClass.Slice[layer] = !(bool)GridClass.Slice[layer];
+					GridClass.Slice[layer] = !GridClass.Slice[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				} else if (doLayerLevelToggle) {
-					GridClass.Level[layer] = !(bool)GridClass.Level[layer];
+					GridClass.Level[layer] = !GridClass.Level[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				} else if (doLayerFaceToggle) {
-					GridClass.Face[layer] = !(bool)GridClass.Face[layer];
+					GridClass.Face[layer] = !GridClass.Face[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				}
 			}
@@ -1803,9 +1803,9 @@ public class GUIClass : MonoBehaviour
 			tsOn[i] = !tsOn[i];
 			tlOn[i] = !tlOn[i];
 			tfOn[i] = !tfOn[i];
-			GridClass.Slice[i] = !(bool)GridClass.Slice[i];
-			GridClass.Level[i] = !(bool)GridClass.Level[i];
-			GridClass.Face[i] = !(bool)GridClass.Face[i];
+			GridClass.Slice[i] = !GridClass.Slice[i];
+			GridClass.Level[i] = !GridClass.Level[i];
+			GridClass.Face[i] = !GridClass.Face[i];
 		}
 	}
 
@@ -1863,7 +1863,7 @@ public class GUIClass : MonoBehaviour
 			yLayerButtonh = yoh;
 			xLabelh = (int) (1.5f * wLabel);
 			yLabelh = wLayerButtonh;
-			for (i = 1; i <= 9; i++) {
+			for (i = 1; i <= n; i++) {
 				yLabelh += hButtonh + xo;
 				GUI.Label(new Rect(xoh + wButton1 + xLabelh, yoh + yLabelh, wButtonh, hButtonh), "" + i);
 			}
@@ -1889,9 +1889,9 @@ public class GUIClass : MonoBehaviour
 				layerFaceToggleNew = GUI.Toggle(new Rect(xoh + xFaceh - 2, yoh + yLabelh, wButtonh, hButtonh), tfOn[i], "");
 					if (!timerPause || timerPause && GridClass.gameWon) { if (layerFaceToggleNew != layerFaceToggle) { tfOn[i] = layerFaceToggleNew; layerFaceToggled = i; GridClass.isLayerVisibilityEvent = true; } }
 			}
-			if (layerSliceToggled != 0) { GridClass.Slice[layerSliceToggled] = !(bool)GridClass.Slice[layerSliceToggled]; }
-			else if (layerLevelToggled != 0) { GridClass.Level[layerLevelToggled] = !(bool)GridClass.Level[layerLevelToggled]; }
-			else if (layerFaceToggled != 0) { GridClass.Face[layerFaceToggled] = !(bool)GridClass.Face[layerFaceToggled]; }
+			if (layerSliceToggled != 0) { GridClass.Slice[layerSliceToggled] = !GridClass.Slice[layerSliceToggled]; }
+			else if (layerLevelToggled != 0) { GridClass.Level[layerLevelToggled] = !GridClass.Level[layerLevelToggled]; }
+			else if (layerFaceToggled != 0) { GridClass.Face[layerFaceToggled] = !GridClass.Face[layerFaceToggled]; }
 			GUIw = xFaceh - 2 + wButtonh;
 			GUIh = yLabelh + hButtonh;
 			inputLayersRect = new Rect(xLayerButtonh, yLayerButtonh, GUIw, GUIh);

@@ -234,10 +234,10 @@ public partial class GridClass : MonoBehaviour
 		}
 		else
 		{
-			int TextLength = text.Length / charCount;
-			string[] substrings = new string[TextLength];	
+			int substringCount = text.Length / charCount;
+			string[] substrings = new string[substringCount];	
 			
-			for (int i = 0; i < TextLength; i++)
+			for (int i = 0; i < substringCount; i++)
 				substrings[i] = text.Substring(i * charCount, charCount);
 			
 			return substrings;
@@ -357,7 +357,7 @@ public partial class GridClass : MonoBehaviour
 			else
 			{
 				for (face = 4 ; face <= nSqrt+nSqrt; face ++)
-					facetSlope[face]= UnityEngine.Random.Range(0, 2);				
+					facetSlope[face]= UnityEngine.Random.Range(UP, DOWN+1);				
 			}
 
 			// Check again if row3 should be the same as row1.
@@ -387,7 +387,7 @@ public partial class GridClass : MonoBehaviour
 			else if (!shareFace1FacetRowPattern1_3)
 			{
 				for (face = 7 ; face <= nSqrt+nSqrt+nSqrt; face ++)
-					facetSlope[face] = UnityEngine.Random.Range(0, 2);				
+					facetSlope[face] = UnityEngine.Random.Range(UP, DOWN+1);				
 			}
 		}
 		
