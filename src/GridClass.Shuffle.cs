@@ -86,10 +86,10 @@ public partial class GridClass : MonoBehaviour
         bool  noErrors = false;
         bool  isSuccessful = false;
         int  dirn = NONE;
-        bool[ ]  noteCells = null;
+        bool[ ]  usedNumbers = null;
 
-        noteCells = new bool[n + 1];
-        noteCells[0] = true; // Block this index from random selection
+        usedNumbers = new bool[n + 1];
+        usedNumbers[0] = true; // Block this index from random selection
         CubeClass  cube = null; // Pointer to working cube
         int  val = 0;
         int  fromFaceStart = 0;
@@ -106,9 +106,9 @@ public partial class GridClass : MonoBehaviour
         int  toSliceEnd = 0;
         bool  checkFit = false;
 
-        for(tmpi = 1; tmpi <= 9; tmpi++)
+        for(tmpi = 1; tmpi <= n; tmpi++)
         {
-            noteCells[tmpi] = false;
+            usedNumbers[tmpi] = false;
         }
 
         for(tmpk = 1; tmpk <= nSqrt; tmpk++)
@@ -132,11 +132,11 @@ public partial class GridClass : MonoBehaviour
                                 for(startSlice = 1; startSlice <= nSqrt; startSlice++)
                                 {
                                     val = 0;
-                                    while(noteCells[val])
+                                    while(usedNumbers[val])
                                     {
                                         val = UnityEngine.Random.Range (1, n + 1);
                                     }
-                                    noteCells[val] = true;
+                                    usedNumbers[val] = true;
                                     cube = GridArray[startFace, startLevel, startSlice];
                                     noErrors = CheckFit (val, startFace, startLevel, startSlice, isSuccessful, NUMBER_KEY);
                                     if(noErrors)
@@ -591,12 +591,12 @@ public partial class GridClass : MonoBehaviour
         int  INTTOCHAR = '0';
         int  HEXTOINT = 'a';
         int  hashSteps = 0;
-        char  tmpC = '\0';
-        char  tmpD = '\0';
-        char  tmpE = '\0';
-        int  tmpA = 0;
-        int  tmpB = 0;
-        int  tmpY = 0;
+        char  typeChar = '\0';
+        char  sourceChar = '\0';
+        char  targetChar = '\0';
+        int  stepType = 0;
+        int  source = 0;
+        int  target = 0;
         int  implemented = 0;
         string  tmpString = null;
         string  fullhash = null;
@@ -638,197 +638,197 @@ public partial class GridClass : MonoBehaviour
 
         for(i = 1; i < ((times * 3) + 1); i += 3)
         {
-            tmpC = fullhash[i - 1];
-            tmpA = (int) (tmpC);
-            if(('0' <= tmpC) && (tmpC <= '9'))
+            typeChar = fullhash[i - 1];
+            stepType = (int) (typeChar);
+            if(('0' <= typeChar) && (typeChar <= '9'))
             {
-                tmpA -= INTTOCHAR;
+                stepType -= INTTOCHAR;
             }
-            else if(('a' <= tmpC) && (tmpC <= 'f'))
+            else if(('a' <= typeChar) && (typeChar <= 'f'))
             {
-                tmpA -= HEXTOINT;
-                tmpA += 10;
+                stepType -= HEXTOINT;
+                stepType += 10;
             }
-            tmpA = tmpA % implemented;
-            tmpA++;
+            stepType = stepType % implemented;
+            stepType++;
 
-            tmpD = fullhash[i + 0];
-            tmpB = (int) (tmpD);
-            if(('0' <= tmpD) && (tmpD <= '9'))
+            sourceChar = fullhash[i + 0];
+            source = (int) (sourceChar);
+            if(('0' <= sourceChar) && (sourceChar <= '9'))
             {
-                tmpB -= INTTOCHAR;
+                source -= INTTOCHAR;
             }
-            else if(('a' <= tmpD) && (tmpD <= 'f'))
+            else if(('a' <= sourceChar) && (sourceChar <= 'f'))
             {
-                tmpB -= HEXTOINT;
-                tmpB += 10;
+                source -= HEXTOINT;
+                source += 10;
             }
-            if(tmpA <= 4)
+            if(stepType <= 4)
             {
-                tmpB = tmpB % 9;
-            }
-            else
-            {
-                tmpB = tmpB % 3;
-            }
-            tmpB++;
-            tmpE = fullhash[i + 1];
-            tmpY = (int) (tmpE);
-            if(('0' <= tmpE) && (tmpE <= '9'))
-            {
-                tmpY -= INTTOCHAR;
-            }
-            else if(('a' <= tmpE) && (tmpE <= 'f'))
-            {
-                tmpY -= HEXTOINT;
-                tmpY += 10;
-            }
-            if(tmpA <= 4)
-            {
-                tmpY = tmpY % 9;
+                source = source % 9;
             }
             else
             {
-                tmpY = tmpY % 3;
+                source = source % 3;
             }
-            tmpY++;
-            switch (tmpA)
+            source++;
+            targetChar = fullhash[i + 1];
+            target = (int) (targetChar);
+            if(('0' <= targetChar) && (targetChar <= '9'))
+            {
+                target -= INTTOCHAR;
+            }
+            else if(('a' <= targetChar) && (targetChar <= 'f'))
+            {
+                target -= HEXTOINT;
+                target += 10;
+            }
+            if(stepType <= 4)
+            {
+                target = target % 9;
+            }
+            else
+            {
+                target = target % 3;
+            }
+            target++;
+            switch (stepType)
             {
                 case 1:
-                    if(tmpY == tmpB || tmpY > n) // not adjacent and not out of range
+                    if(target == source || target > n) // not adjacent and not out of range
                     {
-                        tmpY = tmpB % n + 1;
+                        target = source % n + 1;
                     }
                     break;
                 case 2:
                     int tmpLowerBound, tmpUpperBound;
-                    if(tmpB <= nSqrt)
+                    if(source <= nSqrt)
                     {
                         tmpLowerBound = 1;
                         tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
-                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((source - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(target == source || tmpLowerBound > target || target > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
+                        if(source == tmpLowerBound || source == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = tmpB + 1;
+                            target = source + 1;
                         }
                         else
                         {
-                            tmpY = tmpLowerBound;
+                            target = tmpLowerBound;
                         }
                     }
                     break;
                 case 3:
                     // In terms of which slice is shuffled with which
-                    if(tmpB <= nSqrt)
+                    if(source <= nSqrt)
                     {
                         tmpLowerBound = 1;
                         tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
-                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((source - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(target == source || tmpLowerBound > target || target > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
+                        if(source == tmpLowerBound || source == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = tmpB + 1;
+                            target = source + 1;
                         }
                         else
                         {
-                            tmpY = tmpLowerBound;
+                            target = tmpLowerBound;
                         }
                     }
                     break;
                 case 4:
                     // In terms of which slice is shuffled with which
-                    if(tmpB <= nSqrt)
+                    if(source <= nSqrt)
                     {
                         tmpLowerBound = 1;
                         tmpUpperBound = (int) nSqrt;
                     }
                     else
                     {
-                        tmpLowerBound = (int) (Mathf.FloorToInt ((tmpB - 1) / nSqrt) * nSqrt + 1);
+                        tmpLowerBound = (int) (Mathf.FloorToInt ((source - 1) / nSqrt) * nSqrt + 1);
                         tmpUpperBound = (int) (tmpLowerBound + nSqrt - 1);
                     }
-                    if(tmpY == tmpB || tmpLowerBound > tmpY || tmpY > tmpUpperBound) // is target is in range?
+                    if(target == source || tmpLowerBound > target || target > tmpUpperBound) // is target is in range?
                     {
-                        if(tmpB == tmpLowerBound || tmpB == tmpLowerBound + 1) // are we at the edge of range?
+                        if(source == tmpLowerBound || source == tmpLowerBound + 1) // are we at the edge of range?
                         {
-                            tmpY = tmpB + 1;
+                            target = source + 1;
                         }
                         else
                         {
-                            tmpY = tmpLowerBound;
+                            target = tmpLowerBound;
                         }
                     }
                     break;
                 case 5:
                     // NOTE: Assumes SOURCE and TARGET WILL INTERACT AT THE SAME FACE/LEVEL/SLICE LOCATION
-                    int beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    int tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    if(tmpY == tmpB) // is target is in range?
+                    int beg = (int) (nSqrt * (source - 1) + 1);
+                    int targetStart = (int) (nSqrt * (target - 1) + 1);
+                    if(target == source) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            tmpY = (int) (beg + nSqrt);
+                            target = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            tmpY = 1;
+                            target = 1;
                         }
                     }
-                    tmpB = beg;
-                    tmpY = tmpC1;
+                    source = beg;
+                    target = targetStart;
                     break;
                 case 6:
-                    beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    if(tmpY == tmpB) // is target is in range?
+                    beg = (int) (nSqrt * (source - 1) + 1);
+                    targetStart = (int) (nSqrt * (target - 1) + 1);
+                    if(target == source) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            tmpY = (int) (beg + nSqrt);
+                            target = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            tmpY = 1;
+                            target = 1;
                         }
                     }
-                    tmpB = beg;
-                    tmpY = tmpC1;
+                    source = beg;
+                    target = targetStart;
                     break;
                 case 7:
-                    beg = (int) (nSqrt * (tmpB - 1) + 1);
-                    tmpC1 = (int) (nSqrt * (tmpY - 1) + 1);
-                    if(tmpY == tmpB) // is target is in range?
+                    beg = (int) (nSqrt * (source - 1) + 1);
+                    targetStart = (int) (nSqrt * (target - 1) + 1);
+                    if(target == source) // is target is in range?
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            tmpY = (int) (beg + nSqrt);
+                            target = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            tmpY = 1;
+                            target = 1;
                         }
                     }
-                    tmpB = beg;
-                    tmpY = tmpC1;
+                    source = beg;
+                    target = targetStart;
                     break;
                 default:
                     break;
             }
 
-            newElement = new ShuffleStep (tmpA, tmpB, tmpY);
+            newElement = new ShuffleStep (stepType, source, target);
 
             shuffle[(i + 2) / 3] = newElement;
         }
