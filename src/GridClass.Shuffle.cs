@@ -780,11 +780,11 @@ public partial class GridClass : MonoBehaviour
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            target = (int) (beg + nSqrt);
+                            targetStart = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            target = 1;
+                            targetStart = 1;
                         }
                     }
                     source = beg;
@@ -797,11 +797,11 @@ public partial class GridClass : MonoBehaviour
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            target = (int) (beg + nSqrt);
+                            targetStart = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            target = 1;
+                            targetStart = 1;
                         }
                     }
                     source = beg;
@@ -814,11 +814,11 @@ public partial class GridClass : MonoBehaviour
                     {
                         if(beg == 1 || beg == 4)
                         {
-                            target = (int) (beg + nSqrt);
+                            targetStart = (int) (beg + nSqrt);
                         }
                         else
                         {
-                            target = 1;
+                            targetStart = 1;
                         }
                     }
                     source = beg;

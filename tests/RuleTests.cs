@@ -104,6 +104,7 @@ public class RuleTests : Play
 
 		Assert.NotEqual(first, other);
 		Assert.Equal(first, ClueMap());
+		Assert.All(grid.shuffle, step => Assert.True(step == null || step.shuffleType < 5 || step.valA != step.valB));
 		Assert.Equal("a9993e364706816aba3e25717850c26c9cd0d89d", grid.SHA1Sum("abc"));
 	}
 
