@@ -129,7 +129,13 @@ public static class Game
 				Player.Frame(FrameTime);
 				break;
 			case "wait":
-				for (float left = float.Parse(words[1]); left > 0; left -= 1)
+				float seconds;
+				if (words.Length < 2 || !float.TryParse(words[1], out seconds))
+				{
+					output.WriteLine("wait SECONDS: SECONDS is a number");
+					break;
+				}
+				for (float left = seconds; left > 0; left -= 1)
 				{
 					Player.Frame(Math.Min(left, 1));
 				}

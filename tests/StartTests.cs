@@ -8,7 +8,7 @@ public class StartTests
 	[Fact]
 	public void TypedSessionShowsTutorialThenMenuThenAnEasyCube()
 	{
-		string session = "look\nclick nextButton\nclick nextButton\nclick nextButton\nclick nextButton\nclick closeButton\nlook\nclick Play Game\nclick Easy Game\nshow\nquit\nlook\n";
+		string session = "look\nclick nextButton\nclick nextButton\nclick nextButton\nclick nextButton\nclick closeButton\nlook\nclick Play Game\nclick Easy Game\nwait\nwait soon\nshow\nquit\nlook\n";
 		StringWriter printed = new StringWriter();
 		Play.Fresh();
 
@@ -23,6 +23,7 @@ public class StartTests
 			Assert.Contains("Button \"" + button + "\"", menu);
 		}
 		Assert.Contains("Window \"Real Sudoku3D Lite\"", menu);
+		Assert.Contains("> wait soon\nwait SECONDS: SECONDS is a number\n", text);
 		string cube = text.Substring(text.IndexOf("> show"));
 		Assert.Equal(81, Regex.Matches(cube, "^  ", RegexOptions.Multiline).Count);
 		Assert.Equal(144, Regex.Matches(cube, "[1-9]").Count - 9); // less the face headers
