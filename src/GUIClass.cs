@@ -975,11 +975,11 @@ public class GUIClass : MonoBehaviour
 		return image;
 	}
 
-	public virtual IEnumerator GetWebImage (string url, Texture2D image, int timeoutSeconds, bool success)
+	public virtual IEnumerator GetWebImage (string url, Texture2D image, int timeoutSeconds, Action<bool> success)
 	{
 		WWW www = new WWW (url);
 		int count = 0;
-		success = false;
+		success (false);
 		if (timeoutSeconds > 0) {
 			while (!www.isDone) {
 				yield return new WaitForSeconds (1);
@@ -993,13 +993,14 @@ public class GUIClass : MonoBehaviour
 		} else {
 			yield return www;
 		}
-		if (www.isDone) {
+		if (www.isDone && string.IsNullOrEmpty (www.error)) {
 			www.LoadImageIntoTexture (image);
-			success = true;
+			success (true);
 			Debug.Log ("GUI.GetWebImage: Image Loaded after " + count + " seconds, URL: " + url);
 		} else {
 			Debug.LogError ("GUI.GetWebImage: Continue though image not loaded yet after " + count + " seconds waiting for URL: " + url);
 		}
+		www.Dispose ();
 	}
 
 	public virtual void ShowMarketing ()
@@ -1137,7 +1138,7 @@ public class GUIClass : MonoBehaviour
 			doShowHelp = false;
 		}
 		if (gridClass.features [gridClass.FEATUREHELP] && GUI.Button (new Rect (5, 60, 130, 40), "Online Help")) {
-			doShowInstructions = !doShowInstructions;
+			doShowInstructions = true;
 			if (doShowInstructions) {
 				LaunchHelp ();
 			}
@@ -1567,8 +1568,9 @@ public class GUIClass : MonoBehaviour
 	
 		moreImage = new Texture2D(moreImageWidth, moreImageHeight, TextureFormat.DXT5, false);
 		// Load URL image
+		Destroy(moreImage);
 		moreImage = moreImageDefault;
-		yield return StartCoroutine(GetWebImage(moreImageURL, moreImage, 0, moreImageLoaded));
+		yield return StartCoroutine(GetWebImage(moreImageURL, moreImage, 5, loaded => moreImageLoaded = loaded));
 	
 		tutorialXo = 140;
 		tutorialYo = 0;
@@ -1654,8 +1656,9 @@ public class GUIClass : MonoBehaviour
 	
 		marketingImage = new Texture2D(marketingImageWidth, marketingImageHeight, TextureFormat.DXT5, false);
 		// Load URL image
+		Destroy(marketingImage);
 		marketingImage = marketingImageDefault;
-		yield return StartCoroutine(GetWebImage(marketingImageURL, marketingImage, 0, marketingImageLoaded));
+		yield return StartCoroutine(GetWebImage(marketingImageURL, marketingImage, 5, loaded => marketingImageLoaded = loaded));
 	
 		doMaintainAspectRatio = true;
 	
@@ -1782,12 +1785,15 @@ public class GUIClass : MonoBehaviour
 			if (layer >= 1 && layer <= n) {
 				if (doLayerSliceToggle) {
 					GridClass.Slice[layer] = !GridClass.Slice[layer];
+					tsOn[layer] = !tsOn[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				} else if (doLayerLevelToggle) {
 					GridClass.Level[layer] = !GridClass.Level[layer];
+					tlOn[layer] = !tlOn[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				} else if (doLayerFaceToggle) {
 					GridClass.Face[layer] = !GridClass.Face[layer];
+					tfOn[layer] = !tfOn[layer];
 					GridClass.isLayerVisibilityEvent = true;
 				}
 			}
@@ -1870,11 +1876,11 @@ public class GUIClass : MonoBehaviour
 			xLabelh = wLayerButtonh;
 			if (GUI.Button(new Rect(xoh + xLabelh - wLayerButtonh, yoh, wButtonh, hButtonh), "+")) { if (!timerPause || timerPause && GridClass.gameWon) { ResetGridLayers(); gridClass.Init(GridClass.gameWon); } }
 			xLabelh += wButtonh + xo;
-			if (GUI.Button(new Rect(xoh + xLabelh - wLayerButtonh, yoh, wButtonh, hButtonh), "S")) { if (!timerPause || timerPause && GridClass.gameWon) { ToggleAllLayers(); } }
+			if (GUI.Button(new Rect(xoh + xLabelh - wLayerButtonh, yoh, wButtonh, hButtonh), "S")) { if (!timerPause || timerPause && GridClass.gameWon) { for (i = 1; i <= n; i++) { tsOn[i] = !tsOn[i]; GridClass.Slice[i] = !GridClass.Slice[i]; } GridClass.isLayerVisibilityEvent = true; } }
 			xLevelh = xLabelh + wButtonh + xo;
-			if (GUI.Button(new Rect(xoh + xLevelh - wLayerButtonh, yoh, wButtonh, hButtonh), "L")) { if (!timerPause || timerPause && GridClass.gameWon) { ToggleAllLayers(); } }
+			if (GUI.Button(new Rect(xoh + xLevelh - wLayerButtonh, yoh, wButtonh, hButtonh), "L")) { if (!timerPause || timerPause && GridClass.gameWon) { for (i = 1; i <= n; i++) { tlOn[i] = !tlOn[i]; GridClass.Level[i] = !GridClass.Level[i]; } GridClass.isLayerVisibilityEvent = true; } }
 			xFaceh = xLevelh + wButtonh + xo;
-			if (GUI.Button(new Rect(xoh + xFaceh - wLayerButtonh, yoh, wButtonh, hButtonh), "F")) { if (!timerPause || timerPause && GridClass.gameWon) { ToggleAllLayers(); } }
+			if (GUI.Button(new Rect(xoh + xFaceh - wLayerButtonh, yoh, wButtonh, hButtonh), "F")) { if (!timerPause || timerPause && GridClass.gameWon) { for (i = 1; i <= n; i++) { tfOn[i] = !tfOn[i]; GridClass.Face[i] = !GridClass.Face[i]; } GridClass.isLayerVisibilityEvent = true; } }
 			yLabelh = wLayerButtonh;
 			xoh = 0;
 			for (i = 1; i <= n; i++) {

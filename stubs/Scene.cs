@@ -379,14 +379,18 @@ namespace UnityEngine
 		public void Apply() { }
 	}
 
-	// There is no network here: a download is done at once, with nothing loaded.
+	// There is no network here: a download is done at once, failed, with nothing loaded.
 	public class WWW
 	{
 		public WWW(string url) { }
 
 		public bool isDone { get { return true; } }
 
+		public string error { get { return "no network"; } }
+
 		public void LoadImageIntoTexture(Texture2D texture) { }
+
+		public void Dispose() { }
 	}
 
 	public class YieldInstruction { }

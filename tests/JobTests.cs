@@ -305,13 +305,15 @@ public class JobTests : Play
 		Assert.Equal(729 - 8 * 8 * 8, Count(c => !c.isVisible));
 		Do("click +", "look");
 		Assert.Equal(0, Count(c => !c.isVisible));
-		Do("click S", "look");
+		Do("click S", "click L", "look");
 		Assert.Equal(729, Count(c => !c.isVisible));
-		Do("click L", "look");
+		Assert.True(GridClass.Face[1]);
+		Do("click S", "click L", "look");
 		Assert.Equal(0, Count(c => !c.isVisible));
 
 		Do("key v 4", "look");
 		Assert.Equal(81, Count(c => !c.isVisible));
+		Assert.False(GUIClass.tfOn[4]);
 		Do("key x 0", "look");
 		Assert.Equal(729, Count(c => !c.isVisible));
 		Do("key escape", "look");
@@ -353,8 +355,8 @@ public class JobTests : Play
 	public void OnlineHelpAndBuyNowOpenTheirPages()
 	{
 		PastTutorial();
-		Do("click Help", "click Online Help", "click Buy Now");
-		Assert.Contains("[open http://www.puzzlecube.example/help.html]\n> click Buy Now\n[open http://www.puzzlecube.example/download.html]", Said());
+		Do("click Help", "click Online Help", "click Help", "click Online Help", "click Buy Now");
+		Assert.Contains("[open http://www.puzzlecube.example/help.html]\n> click Help\n> click Online Help\n[open http://www.puzzlecube.example/help.html]\n> click Buy Now\n[open http://www.puzzlecube.example/download.html]", Said());
 	}
 
 	[Fact]
