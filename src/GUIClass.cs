@@ -1567,8 +1567,8 @@ public class GUIClass : MonoBehaviour
 		textStyle.wordWrap = true;
 	
 		moreImage = new Texture2D(moreImageWidth, moreImageHeight, TextureFormat.DXT5, false);
-		// Load URL image
 		Destroy(moreImage);
+		// Load URL image
 		moreImage = moreImageDefault;
 		yield return StartCoroutine(GetWebImage(moreImageURL, moreImage, 5, loaded => moreImageLoaded = loaded));
 	
@@ -1655,8 +1655,8 @@ public class GUIClass : MonoBehaviour
 		textStyle.wordWrap = true;
 	
 		marketingImage = new Texture2D(marketingImageWidth, marketingImageHeight, TextureFormat.DXT5, false);
-		// Load URL image
 		Destroy(marketingImage);
+		// Load URL image
 		marketingImage = marketingImageDefault;
 		yield return StartCoroutine(GetWebImage(marketingImageURL, marketingImage, 5, loaded => marketingImageLoaded = loaded));
 	
